@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ButtonIndex : MonoBehaviour
+{
+    public int order;
+    public RectTransform relateZone;
+}

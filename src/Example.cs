@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Example : MonoBehaviour {
+
+	void Start () {
+		Umeng.Analytics.StartWithAppKeyAndChannelId("app key", "App Store");
+		Umeng.Analytics.SetLogEnabled (true);
+	}
+
+	void OnGUI () {
+		// Start and finish use the same level name so they pair up.
+		if (GUI.Button (new Rect (150,100,500,100),"StartLevel")) {
+			Umeng.GA.StartLevel("your level name");
+		}
+
+		if (GUI.Button (new Rect (150,300,500,100),"FinishLevel")) {
+			Umeng.GA.FinishLevel("your level name");
+		}
+	}
+}
