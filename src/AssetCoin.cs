@@ -55,12 +55,12 @@ public class AssetCoin : MonoBehaviour, EventListener
 
     public void RegisterEvent()
     {
-        EventDispatcher.GetInstance().GetEventManagerInstance.AddEventListener<int>(ArchiveData.ON_MONEYNUM_CHANGED, OnMoneyChanged);
+        EventDispatcher.GetInstance().GetEventManagerInstance.AddEventListener<int>(EventStringEnum.OnMoneyNumChanged, OnMoneyChanged);
     }
 
     public void UnRegisterEvent()
     {
-        EventDispatcher.GetInstance().GetEventManagerInstance.RemoveEventListener<int>(ArchiveData.ON_MONEYNUM_CHANGED, OnMoneyChanged);
+        EventDispatcher.GetInstance().GetEventManagerInstance.RemoveEventListener<int>(EventStringEnum.OnMoneyNumChanged, OnMoneyChanged);
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using DG.Tweening;
 [RequireComponent(typeof(Button))]
 public class ButtonClick : MonoBehaviour
 {
-	public Events EventId;
+	public Event EventId;
 
 	public AudioClip clickClip;
 
@@ -24,7 +24,7 @@ public class ButtonClick : MonoBehaviour
 	void OnButtonClick()
 	{
         // With NONE, no LeanTween event is sent and only the sound plays.
-        if (EventId != Events.NONE)
+        if (EventId != Event.NONE)
             LeanTween.dispatchEvent((int)EventId);
 
 		if (clickClip)

@@ -177,10 +177,10 @@ public class GamePlayData {
                         ArchiveData.GetInstance().SetLocalSavedVersion(savedVersion);
                         // Events fire only after every field is written, so listeners see complete
                         // data.
-                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent(ArchiveData.On_OnSelfInfoChanged);
-                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent(ArchiveData.On_OnUnlockMapByCost);
+                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent(EventStringEnum.OnSelfInfoChanged);
+                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent(EventStringEnum.OnUnlockMapByMoney);
                         //Update Money Num
-                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<int>(ArchiveData.ON_MONEYNUM_CHANGED, 0);
+                        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<int>(EventStringEnum.OnMoneyNumChanged, 0);
                     }
                     else if (localSavedVersion > savedVersion)
                     {

@@ -234,7 +234,7 @@ public class UIFinish : MonoBehaviour
 
     public void OnDoubleClicked()
     {
-        LeanTween.dispatchEvent((int)CustomEventType.EVENT_POSTRELOADREWARD);
+        LeanTween.dispatchEvent((int)Event.UI_REWARD_DOUBLE_CLICK);
         // Hidden after dispatching. CheckRewardVideoState may show it again while isDoubleReward
         // is still false.
         vp_Utility.Activate(btnDoubleReward.gameObject, false);

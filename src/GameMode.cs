@@ -1,0 +1,4 @@
+public enum GameMode
+{
+    GameMode_Enemy_PerUnit
+}

@@ -1,0 +1,5 @@
+public enum PromotionType
+{
+    Common,
+    Highly
+}
