@@ -25,7 +25,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !IsSerializable(f.FieldType))
+                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !IsSerializable(f.FieldType))
                     {
                         continue;
                     }

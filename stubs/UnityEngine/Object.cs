@@ -238,7 +238,6 @@ namespace UnityEngine
             MonoBehaviour behaviour = component as MonoBehaviour;
             if (behaviour != null)
             {
-                EngineLoop.Register(behaviour);
                 if (activeInHierarchy)
                 {
                     Lifecycle.Wake(behaviour);

@@ -1,0 +1,224 @@
+// The Unity player's part: boots scene Splash, steps frames and delivers the commands read from stdin.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using ParagonAI.BaseScript;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const float FrameTime = 0.02f;
+
+    public static int Main(string[] args)
+    {
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--data")
+            {
+                Application.persistentDataPath = args[i + 1];
+            }
+        }
+        EngineLoop.ScenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
+        PromotionServer.Start();
+        SceneManager.LoadScene("Splash");
+        EngineLoop.Step(FrameTime);
+
+        string line;
+        while (!EngineLoop.QuitRequested && (line = Console.In.ReadLine()) != null)
+        {
+            try
+            {
+                Run(line.Trim());
+            }
+            catch (Exception e)
+            {
+                Console.Out.WriteLine("! " + e.Message);
+            }
+        }
+        PromotionServer.Stop();
+        return 0;
+    }
+
+    static void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+        {
+            return;
+        }
+        switch (words[0])
+        {
+            case "wait":
+                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                Click(Active(words[1]));
+                EngineLoop.Step(FrameTime);
+                break;
+            case "key":
+                EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                EngineLoop.Step(FrameTime);
+                break;
+            case "type":
+                Type(Active(words[1]).GetComponent<InputField>(), words.Length > 2 ? words[2] : string.Empty);
+                break;
+            case "slide":
+                Active(words[1]).GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                EngineLoop.Step(FrameTime);
+                break;
+            case "hit":
+                Hit(words);
+                break;
+            case "show":
+                Show(words.Length > 1 ? Active(words[1]) : null);
+                break;
+            case "quit":
+                Application.Quit();
+                break;
+            default:
+                Console.Out.WriteLine("! unknown command " + words[0]);
+                break;
+        }
+    }
+
+    static void Wait(float seconds)
+    {
+        int frames = (int)Math.Round(seconds / FrameTime);
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)
+        {
+            EngineLoop.Step(FrameTime);
+        }
+    }
+
+    /// <summary>
+    /// The active object of that name, or of that path from a scene root.
+    /// </summary>
+    static GameObject Active(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+        {
+            throw new ArgumentException("no active object " + name);
+        }
+        return go;
+    }
+
+    /// <summary>
+    /// Pointer down, up and click, each to the nearest object up the tree that handles it.
+    /// </summary>
+    static void Click(GameObject target)
+    {
+        PointerEventData data = new PointerEventData { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
+        Deliver<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+        Deliver<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+        Deliver<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+    }
+
+    static void Deliver<T>(GameObject target, Action<T> handle) where T : class
+    {
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            T[] handlers = t.GetComponents<T>();
+            if (handlers.Length == 0)
+            {
+                continue;
+            }
+            foreach (T handler in handlers)
+            {
+                try
+                {
+                    handle(handler);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+            return;
+        }
+    }
+
+    static void Type(InputField field, string text)
+    {
+        field.isFocused = true;
+        field.text = text;
+        EngineLoop.Step(FrameTime);
+        field.isFocused = false;
+    }
+
+    static void Hit(string[] words)
+    {
+        string[] rest = words[2].Split(' ');
+        Health health = Active(words[1]).GetComponent<Health>();
+        health.Damage(float.Parse(rest[0], CultureInfo.InvariantCulture), rest.Length > 1 && rest[1] == "head");
+        EngineLoop.Step(FrameTime);
+    }
+
+    static void Show(GameObject below)
+    {
+        StringBuilder text = new StringBuilder();
+        if (below != null)
+        {
+            Describe(below, 0, text);
+        }
+        else
+        {
+            foreach (GameObject root in EngineLoop.Roots())
+            {
+                Describe(root, 0, text);
+            }
+        }
+        Console.Out.Write(text.ToString());
+    }
+
+    /// <summary>
+    /// One line an active object: its name, then its text, toggle, slider, field and image values.
+    /// </summary>
+    static void Describe(GameObject go, int depth, StringBuilder text)
+    {
+        if (!go.activeInHierarchy)
+        {
+            return;
+        }
+        text.Append(new string(' ', depth * 2)).Append(go.name);
+        Text label = go.GetComponent<Text>();
+        if (label != null && label.enabled)
+        {
+            text.Append(" \"").Append(label.text).Append('"');
+        }
+        InputField field = go.GetComponent<InputField>();
+        if (field != null)
+        {
+            text.Append(" [").Append(field.text).Append(']');
+        }
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null)
+        {
+            text.Append(toggle.isOn ? " (on)" : " (off)");
+        }
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null)
+        {
+            text.Append(" =").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+        }
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.enabled && image.sprite != null)
+        {
+            text.Append(" <").Append(image.sprite.name).Append('>');
+        }
+        RawImage raw = go.GetComponent<RawImage>();
+        if (raw != null && raw.enabled && raw.texture != null)
+        {
+            text.Append(" <").Append(raw.texture.name).Append('>');
+        }
+        text.Append('\n');
+        foreach (Transform child in go.transform)
+        {
+            Describe(child.gameObject, depth + 1, text);
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Reflection;
+using TelneDor.Services.Promotion;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine, fresh game singletons and its own data folder, as a
+/// new install would.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected const float Frame = 0.02f;
+    protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    static readonly string[] singletons =
+    {
+        "EventDispatcher.instacne", "GameConst.instance", "ResourceManager.urmIst", "UIWindowManager.instance",
+        "ArchiveData.instance", "LoadingScenesManager.instance"
+    };
+
+    protected GameTest()
+    {
+        EngineLoop.Reset();
+        foreach (string name in singletons)
+        {
+            string[] parts = name.Split('.');
+            typeof(GameConst).Assembly.GetType(parts[0]).GetField(parts[1], BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+        ((System.Collections.IList)typeof(PromotionManager).GetField("_observes", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        Application.persistentDataPath = dataFolder;
+        EngineLoop.ScenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        try
+        {
+            Directory.Delete(dataFolder, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Runs frames of 0.02 s for that much game time, as the host's wait does.
+    /// </summary>
+    protected static void Wait(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds / Frame); i++)
+        {
+            EngineLoop.Step(Frame);
+        }
+    }
+
+    /// <summary>
+    /// Starts the game from scene Splash, as the host does, and waits until the lobby is up.
+    /// </summary>
+    protected static void Boot()
+    {
+        SceneManager.LoadScene("Splash");
+        Wait(3f);
+    }
+
+    protected string Log
+    {
+        get { return File.ReadAllText(Path.Combine(dataFolder, "Player.log")); }
+    }
+}

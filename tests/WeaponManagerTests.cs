@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class WeaponManagerTests : GameTest
+{
+    static WeaponManager Manager(int count)
+    {
+        GameObject go = new GameObject("WeaponManager");
+        go.SetActive(false);
+        WeaponManager manager = go.AddComponent<WeaponManager>();
+        manager.isClearWeapon = false;
+        manager.weapons = new List<WeaponItem>();
+        for (int i = 0; i < count; i++)
+        {
+            manager.weapons.Add(ScriptableObject.CreateInstance<WeaponItem>());
+        }
+        return manager;
+    }
+
+    static string Owned(WeaponManager manager)
+    {
+        return manager.WeaponString();
+    }
+
+    [Fact]
+    public void FreshInstallKeepsOnlyTheFirstTwoOwned()
+    {
+        WeaponManager manager = Manager(5);
+        manager.weapons[0].owned = true;
+        manager.weapons[1].owned = true;
+        manager.weapons[3].owned = true;
+
+        manager.InitWeapon();
+
+        Assert.Equal("11000", Owned(manager));
+        Assert.Equal("11000", PlayerPrefs.GetString("weapon"));
+    }
+
+    [Fact]
+    public void SavedStringSetsOwnership()
+    {
+        PlayerPrefs.SetString("weapon", "0001");
+        WeaponManager manager = Manager(6);
+
+        manager.InitWeapon();
+
+        Assert.Equal("110100", Owned(manager));
+    }
+
+    [Fact]
+    public void ClearingOverwritesTheSave()
+    {
+        PlayerPrefs.SetString("weapon", "11111");
+        WeaponManager manager = Manager(5);
+        manager.isClearWeapon = true;
+
+        manager.InitWeapon();
+
+        Assert.Equal("11000", Owned(manager));
+        Assert.Equal("110000", PlayerPrefs.GetString("weapon"));
+    }
+}
