@@ -378,16 +378,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Finds an active object by name, or by a path from a root such as "A/B".
+        /// Finds an active object by name, or by a path such as "A/B" that ends at it; a leading
+        /// "/" makes A a root.
         /// </summary>
         public static GameObject Find(string name)
         {
+            bool fromRoot = name.StartsWith("/");
             string[] parts = name.TrimStart('/').Split('/');
             foreach (GameObject root in EngineLoop.Roots())
             {
-                GameObject found = parts.Length > 1
-                    ? (root.name == parts[0] && root.activeInHierarchy ? FindPath(root, parts) : null)
-                    : FindNamed(root, name);
+                GameObject found = FindNamed(root, parts, fromRoot);
                 if (found != null)
                 {
                     return found;
@@ -396,31 +396,38 @@ namespace UnityEngine
             return null;
         }
 
-        static GameObject FindPath(GameObject root, string[] parts)
-        {
-            Transform found = root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-            return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
-        }
-
-        static GameObject FindNamed(GameObject go, string name)
+        static GameObject FindNamed(GameObject go, string[] parts, bool fromRoot)
         {
             if (!go.activeInHierarchy)
             {
                 return null;
             }
-            if (go.name == name)
+            if (go.name == parts[parts.Length - 1] && EndsWithPath(go, parts, fromRoot))
             {
                 return go;
             }
             foreach (Transform child in go.transform.children)
             {
-                GameObject found = FindNamed(child.gameObject, name);
+                GameObject found = FindNamed(child.gameObject, parts, fromRoot);
                 if (found != null)
                 {
                     return found;
                 }
             }
             return null;
+        }
+
+        static bool EndsWithPath(GameObject go, string[] parts, bool fromRoot)
+        {
+            Transform t = go.transform;
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+            {
+                if (t == null || t.name != parts[i])
+                {
+                    return false;
+                }
+            }
+            return !fromRoot || t == null;
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
