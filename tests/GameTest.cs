@@ -25,6 +25,17 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        Restart();
+        Application.persistentDataPath = dataFolder;
+        EngineLoop.ScenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
+        PromotionServer.Start();
+    }
+
+    /// <summary>
+    /// Closes the game as the phone would, keeping the data folder; Boot opens it again.
+    /// </summary>
+    protected static void Restart()
+    {
         EngineLoop.Reset();
         foreach (string name in singletons)
         {
@@ -32,8 +43,6 @@ public abstract class GameTest : IDisposable
             typeof(GameConst).Assembly.GetType(parts[0]).GetField(parts[1], BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
         ((System.Collections.IList)typeof(PromotionManager).GetField("_observes", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        Application.persistentDataPath = dataFolder;
-        EngineLoop.ScenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
     }
 
     public void Dispose()
@@ -71,5 +80,10 @@ public abstract class GameTest : IDisposable
     protected string Log
     {
         get { return File.ReadAllText(Path.Combine(dataFolder, "Player.log")); }
+    }
+
+    protected string DataFile(string name)
+    {
+        return Path.Combine(dataFolder, name);
     }
 }

@@ -1,0 +1,92 @@
+using System.IO;
+using System.Linq;
+using LoadTextures.Cache;
+using TelneDor.Services.Promotion;
+using UnityEngine;
+using Xunit;
+
+public class PromotionTests : GameTest
+{
+    static string[] CommonGames
+    {
+        get { return PromotionGameManager.instance.GetMoreGameIconListWithOutSelf().Select(g => g.gameName).OrderBy(n => n).ToArray(); }
+    }
+
+    [Fact]
+    public void TitleDataListsTheOtherGamesWithBundledOrDownloadedIcons()
+    {
+        Boot();
+
+        Assert.Equal(new[] { "Block Farm", "Sky Rally" }, CommonGames);
+        Assert.All(PromotionGameManager.instance.CommonPromotionGameInfoList, g => Assert.NotNull(g.commonGameIconTexture));
+        Assert.Equal(new[] { "Deep Diver", "Night Racer" }, PromotionGameManager.instance.HighlyPromotionGameInfoList.Select(g => g.gameName).OrderBy(n => n));
+        Assert.True(File.Exists(DataFile("Cache/Texture/Common/BlockFarm.png")));
+        Assert.True(File.Exists(DataFile("Cache/Texture/Highly/NightRacer.png")));
+    }
+
+    [Fact]
+    public void NextLaunchTakesTheListsFromTheCache()
+    {
+        Boot();
+        Restart();
+        File.Delete(DataFile("Player.log"));
+
+        Boot();
+
+        Assert.Equal(new[] { "Block Farm", "Sky Rally" }, CommonGames);
+        Assert.Contains("out local common Textrue download success", Log);
+        Assert.DoesNotContain("DownLoadSuccess", Log);
+    }
+
+    [Fact]
+    public void PromotionConfigIsSyncedAndItsIconsCached()
+    {
+        Boot();
+
+        Assert.Contains("ZombieRun", File.ReadAllText(DataFile("AqqBaMJfITdyW.txt")));
+        Assert.Equal(3, PlayerPrefs.GetInt("AdsVersion", 0));
+        Assert.True(File.Exists(DataFile("Cache/png/SkyRacer.png")));
+        Assert.Equal(new[] { "SkyRacer", "ZombieRun" }, PromotionManager.Instance.GetMoreGameIconListWithOutSelf().Select(m => m.name).OrderBy(n => n));
+        Assert.All(PromotionManager.Instance.moreGameIconList, m => Assert.Equal(64, m.iconTexture.width));
+    }
+
+    [Fact]
+    public void CurrentVersionUsesTheSavedConfigAndADownServerTheBundledList()
+    {
+        Boot();
+        Restart();
+
+        Boot();
+        Assert.Contains("fromLocal", Log);
+        Assert.Contains("Local Has Imgae, Not Load From Server", Log);
+        Assert.Equal(new[] { "SkyRacer", "ZombieRun" }, PromotionManager.Instance.GetMoreGameIconListWithOutSelf().Select(m => m.name).OrderBy(n => n));
+
+        Restart();
+        PromotionServer.Stop();
+        try
+        {
+            Boot();
+        }
+        finally
+        {
+            PromotionServer.Start();
+        }
+        Assert.Contains("www error", Log);
+        Assert.Equal(new[] { "Sky Racer", "Zombie Run" }, PromotionManager.Instance.moreGameIconList.Select(m => m.name).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void CacheManagerDownloadsOnceAndThenReadsTheFile()
+    {
+        Texture2D first = null;
+        Texture2D second = null;
+        CacheManager.GetCache().DownLoad("http://127.0.0.1:47318/files/skyracer_promo.png", "banner", (Texture2D t) => first = t);
+        Wait(0.1f);
+        CacheManager.GetCache().DownLoad("http://127.0.0.1:47318/files/missing.png", "banner", (Texture2D t) => second = t);
+        Wait(0.1f);
+
+        Assert.Equal(128, first.width);
+        Assert.True(File.Exists(DataFile("Cache/png/banner.png")));
+        Assert.Equal(128, second.width);
+    }
+}
