@@ -56,7 +56,7 @@ public static class Program
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "click":
-                Click(Active(words[1]));
+                PointerInput.Tap(Active(words[1]));
                 EngineLoop.Step(FrameTime);
                 break;
             case "key":
@@ -107,41 +107,6 @@ public static class Program
         return go;
     }
 
-    /// <summary>
-    /// Pointer down, up and click, each to the nearest object up the tree that handles it.
-    /// </summary>
-    static void Click(GameObject target)
-    {
-        PointerEventData data = new PointerEventData { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
-        Deliver<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-        Deliver<IPointerUpHandler>(target, h => h.OnPointerUp(data));
-        Deliver<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-    }
-
-    static void Deliver<T>(GameObject target, Action<T> handle) where T : class
-    {
-        for (Transform t = target.transform; t != null; t = t.parent)
-        {
-            T[] handlers = t.GetComponents<T>();
-            if (handlers.Length == 0)
-            {
-                continue;
-            }
-            foreach (T handler in handlers)
-            {
-                try
-                {
-                    handle(handler);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-            return;
-        }
-    }
-
     static void Type(InputField field, string text)
     {
         field.isFocused = true;
@@ -176,7 +141,8 @@ public static class Program
     }
 
     /// <summary>
-    /// One line an active object: its name, then its text, toggle, slider, field and image values.
+    /// One line an active object: its name, then its text, toggle, slider, field and image values,
+    /// and "locked" for a control that can't be used.
     /// </summary>
     static void Describe(GameObject go, int depth, StringBuilder text)
     {
@@ -199,6 +165,11 @@ public static class Program
         if (toggle != null)
         {
             text.Append(toggle.isOn ? " (on)" : " (off)");
+        }
+        Selectable control = go.GetComponent<Selectable>();
+        if (control != null && !control.interactable)
+        {
+            text.Append(" locked");
         }
         Slider slider = go.GetComponent<Slider>();
         if (slider != null)

@@ -249,12 +249,14 @@ public class MapChoosePlane : UIBaseWindow, EventListener
         }
         _mapLevelScr.screenWidth = GameConfig.realScreenWidth;
         _mapLevelScr.gameObject.SetActive(true);
+        _backBtn.gameObject.SetActive(true);
         ChangeBlurryImgState(true);
     }
 
     private void HideMapChoosePlane()
     {
         _mapLevelScr.gameObject.SetActive(false);
+        _backBtn.gameObject.SetActive(false);
         SetFacebookNativeAds();
     }
 

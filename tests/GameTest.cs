@@ -3,7 +3,9 @@ using System.IO;
 using System.Reflection;
 using TelneDor.Services.Promotion;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -75,6 +77,22 @@ public abstract class GameTest : IDisposable
     {
         SceneManager.LoadScene("Splash");
         Wait(3f);
+    }
+
+    /// <summary>
+    /// Taps the active object of that name or path and runs a frame, as the host's click does.
+    /// </summary>
+    protected static void Click(string name)
+    {
+        GameObject target = GameObject.Find(name);
+        Assert.True(target != null, "no active object " + name);
+        PointerInput.Tap(target);
+        EngineLoop.Step(Frame);
+    }
+
+    protected static string TextOf(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
     }
 
     protected string Log

@@ -126,3 +126,44 @@ namespace UnityEngine.EventSystems
         }
     }
 }
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>
+    /// What the event system does for a tap: pointer down, up and click, each to the nearest object
+    /// up the tree that handles it.
+    /// </summary>
+    internal static class PointerInput
+    {
+        internal static void Tap(GameObject target)
+        {
+            PointerEventData data = new PointerEventData { pointerCurrentRaycast = new RaycastResult { gameObject = target } };
+            Deliver<IPointerDownHandler>(target, h => h.OnPointerDown(data));
+            Deliver<IPointerUpHandler>(target, h => h.OnPointerUp(data));
+            Deliver<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+        }
+
+        static void Deliver<T>(GameObject target, Action<T> handle) where T : class
+        {
+            for (Transform t = target.transform; t != null; t = t.parent)
+            {
+                T[] handlers = t.GetComponents<T>();
+                foreach (T handler in handlers)
+                {
+                    try
+                    {
+                        handle(handler);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+                if (handlers.Length > 0)
+                {
+                    return;
+                }
+            }
+        }
+    }
+}
