@@ -181,7 +181,7 @@ public class ShopPlane : UIBaseWindow
                 _costCoinAddNumTxt.gameObject.SetActive(_currentItem.isGrenade);
                 _costMoneyAddNumTxt.gameObject.SetActive(_currentItem.isGrenade);
                 _grenadeNumImg.gameObject.SetActive(_currentItem.isGrenade);
-                _grenadeNumImg.GetComponentInChildren<Text>().text = "X" + ArchiveData.GetInstance().GetGrenadeNum();
+                _grenadeNumImg.GetComponentInChildren<Text>(true).text = "X" + ArchiveData.GetInstance().GetGrenadeNum();
                 // Both labels show grenadeBeSoldNum_Money, the same amount that both purchase
                 // paths add.
                 _costCoinAddNumTxt.text = "+ " + _currentItem.grenadeBeSoldNum_Money;
