@@ -62,6 +62,9 @@ public class UIFinish : MonoBehaviour
 
         EventTriggerListener.OnClickAddListener(buyBtn, OnClickBuyBtn, true);
         EventTriggerListener.OnClickAddListener(_noAdsBtn, OnClickNoAdsBtn, true);
+        // Next and Replay go back to the lobby, which opens the level chooser at the next or the same level.
+        EventTriggerListener.OnClickAddListener(_nextBtn, () => { LoadingOnces.Instance.isToNextLevel = true; LoadingScenesManager.GetInstance.LoadStartScene(); }, true);
+        EventTriggerListener.OnClickAddListener(_replyBtn, () => { LoadingOnces.Instance.isRetryCurrentLevel = true; LoadingScenesManager.GetInstance.LoadStartScene(); }, true);
     }
 
     public void OnEnable()

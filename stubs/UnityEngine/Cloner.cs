@@ -118,6 +118,36 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>
+        /// Unity's serializer never leaves a serialized string, array, list or serializable class
+        /// null: a new component starts with empty ones.
+        /// </summary>
+        internal static void FillSerializedDefaults(object target, int depth = 0)
+        {
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type type = f.FieldType;
+                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(type) || type.IsValueType)
+                {
+                    continue;
+                }
+                if (type == typeof(string))
+                {
+                    f.SetValue(target, string.Empty);
+                }
+                else if (type.IsArray)
+                {
+                    f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                }
+                else if (depth < 7)
+                {
+                    object value = Activator.CreateInstance(type, true);
+                    FillSerializedDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         internal static void CopyFields(object source, object target, Dictionary<object, object> map)
         {
             foreach (FieldInfo f in SerializedFields(source.GetType()))

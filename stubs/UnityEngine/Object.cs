@@ -233,6 +233,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillSerializedDefaults(component);
             component.owner = this;
             components.Add(component);
             MonoBehaviour behaviour = component as MonoBehaviour;
@@ -673,7 +674,9 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(Type type)
         {
-            return (ScriptableObject)Activator.CreateInstance(type, true);
+            ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillSerializedDefaults(asset);
+            return asset;
         }
     }
 

@@ -1,0 +1,136 @@
+using System.IO;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ResultScreenTests : MatchTest
+{
+    JsonNode Self
+    {
+        get
+        {
+            JsonNode title = JsonNode.Parse(File.ReadAllText(DataFile("PlayFabTitle.json")));
+            foreach (JsonNode player in title["Players"].AsArray())
+            {
+                if ((string)player["CustomId"] == SystemInfo.deviceUniqueIdentifier)
+                {
+                    return player;
+                }
+            }
+            return null;
+        }
+    }
+
+    [Fact]
+    public void WinningCountsTheRewardUnlocksTheNextLevelAndNextGoesThere()
+    {
+        StartMatch(3);
+        Win();
+
+        Assert.True(Shown("UIFinish/Title_Win"));
+        Assert.False(Shown("UIFinish/Title_Lose"));
+        Assert.Equal("5", TextOf("UIFinish/Text_Kills"));
+        Assert.Equal("0", TextOf("UIFinish/Text_HeadShots"));
+        Assert.Equal("Next", TextOf("UIFinish/Button_Next"));
+        Assert.False(Shown("UIFinish/Button_Replay"));
+        Assert.InRange(int.Parse(TextOf("UIFinish/Text_Reward")), 1, 1499);
+        Wait(1f);
+        Assert.Equal("1500", TextOf("UIFinish/Text_Reward"));
+        Assert.Equal(4, ArchiveData.GetInstance().GetMapLevel("ChooseMapBtn1"));
+        Assert.Equal(5, (int)Self["Statistics"]["GlobalKillLeaderboard_MaxNum"]);
+        Assert.Equal(0, ArchiveData.GetInstance().GetPlayerMoney());
+
+        Click("UIFinish/Button_Next");
+        Wait(0.5f);
+        Assert.Equal(1500, ArchiveData.GetInstance().GetPlayerMoney());
+        Assert.Contains("\"PlayerMoney\":1500, \"PlayerMapLevel\":\"4,1,1,1,1,1,1\"", (string)Self["PublisherData"]["CSPlayerData"]["Value"]);
+        Toggle[] levels = GameObject.Find("MapLevelGrid").GetComponentsInChildren<Toggle>();
+        Assert.True(levels[3].isOn);
+        Assert.Equal(4, GameConst.GetInstance().currentMapLevel);
+    }
+
+    [Fact]
+    public void TimeRunningOutWarnsThenLosesAndReplayKeepsTheLevel()
+    {
+        StartMatch(3);
+        Color normal = GameObject.Find("HUD/Text_Clock").GetComponent<Text>().color;
+        Wait(77f);
+        Assert.NotEqual(normal, GameObject.Find("HUD/Text_Clock").GetComponent<Text>().color);
+
+        Wait(15f);
+        Assert.True(Shown("UIFinish/Title_Lose"));
+        Assert.Equal("Replay", TextOf("UIFinish/Button_Replay"));
+        Assert.False(Shown("UIFinish/Button_Next"));
+        Assert.Equal(3, ArchiveData.GetInstance().GetMapLevel("ChooseMapBtn1"));
+
+        Click("UIFinish/Button_Replay");
+        Wait(0.5f);
+        Toggle[] levels = GameObject.Find("MapLevelGrid").GetComponentsInChildren<Toggle>();
+        Assert.True(levels[2].isOn);
+    }
+
+    [Fact]
+    public void DoubleRewardVideoDoublesTheCoins()
+    {
+        StartMatch();
+        Win();
+
+        Click("UIFinish/Button_DoubleReward");
+        Wait(1.5f);
+
+        Assert.Equal("1200", TextOf("UIFinish/Text_Reward"));
+        Click("UIFinish/Button_Next");
+        Wait(0.1f);
+        Assert.Equal(1200, ArchiveData.GetInstance().GetPlayerMoney());
+    }
+
+    [Fact]
+    public void TryWeaponVideoGivesTheTrialAndAGrenadeAddsFive()
+    {
+        PlayerPrefs.SetString("weapon", "11011111");
+        StartMatch();
+        Win();
+        Assert.Equal("Grenade", TextOf("TryWeaponPlane/Text_WeaponName"));
+        int grenades = ArchiveData.GetInstance().GetGrenadeNum();
+
+        Click("TryWeaponPlane/Button_WatchAds");
+        Wait(0.5f);
+
+        Assert.Equal("Grenade", ArchiveData.GetInstance().GetPlayerTryWeaponName());
+        Assert.Equal(grenades + 5, ArchiveData.GetInstance().GetGrenadeNum());
+    }
+
+    [Fact]
+    public void NoAdsIsAnsweredUnpaid()
+    {
+        StartMatch();
+        Win();
+
+        Click("UIFinish/Button_NoAds");
+        Wait(0.1f);
+
+        Assert.Contains("Store: purchase of no_ads asked", Log);
+        Assert.True(Shown("UIFinish/Button_NoAds"));
+        Assert.Equal(0, ArchiveData.GetInstance().GetIsCostMoney());
+    }
+
+    [Fact]
+    public void EveryFourthMatchAsksForARatingUntilFiveStars()
+    {
+        StartMatch();
+        LoadingOnces.Instance.playTimes = 3;
+        Win();
+        Wait(2f);
+        Assert.True(Shown("RateUsWindow(Clone)"));
+
+        ArchiveData.GetInstance().SetIsRateUsFiveStars(1);
+        Click("UIFinish/Button_Next");
+        Click("Bottom/Button_Play");
+        Wait(0.5f);
+        LoadingOnces.Instance.playTimes = 7;
+        Win();
+        Wait(2f);
+        Assert.False(Shown("RateUsWindow(Clone)"));
+    }
+}
