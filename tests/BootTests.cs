@@ -1,4 +1,3 @@
-using System;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,16 +24,7 @@ public class BootTests : GameTest
     [Fact]
     public void DeviceLanguagePicksTheGameLanguage()
     {
-        string lang = Environment.GetEnvironmentVariable("LANG");
-        Environment.SetEnvironmentVariable("LANG", "zh_TW.UTF-8");
-        try
-        {
-            Boot();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("LANG", lang);
-        }
+        Boot("zh_TW.UTF-8");
 
         Assert.Equal(GameLanguage.ChineseTraditional, LoadingOnces.Instance.currentGameLanguage);
         Assert.Equal("ChineseTraditional", LocalizationManager.CurrentLanguage);

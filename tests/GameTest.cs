@@ -80,6 +80,23 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Boots on a phone set to the language and region of lang, such as "pt_BR.UTF-8".
+    /// </summary>
+    protected static void Boot(string lang)
+    {
+        string before = Environment.GetEnvironmentVariable("LANG");
+        Environment.SetEnvironmentVariable("LANG", lang);
+        try
+        {
+            Boot();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANG", before);
+        }
+    }
+
+    /// <summary>
     /// Taps the active object of that name or path and runs a frame, as the host's click does.
     /// </summary>
     protected static void Click(string name)

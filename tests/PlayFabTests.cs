@@ -26,16 +26,7 @@ public class PlayFabTests : GameTest
     [Fact]
     public void FirstLaunchSignsInWithADefaultNameHeadAndCountry()
     {
-        string lang = Environment.GetEnvironmentVariable("LANG");
-        Environment.SetEnvironmentVariable("LANG", "pt_BR.UTF-8");
-        try
-        {
-            Boot();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("LANG", lang);
-        }
+        Boot("pt_BR.UTF-8");
 
         JsonNode self = Self(Title);
         Assert.Equal((string)self["PlayFabId"], PlayFabManager.instance.GetSelfPlayFabId());

@@ -25,6 +25,20 @@ public class PromotionTests : GameTest
     }
 
     [Fact]
+    public void FirstLaunchOffersAHighlyRecommendedGame()
+    {
+        Boot();
+        string name = TextOf("AdHighlyRecommented/Text_GameName");
+        HighlyPromotionGameInfo game = PromotionGameManager.instance.HighlyPromotionGameInfoList.Single(g => g.gameName == name);
+
+        Click("AdHighlyRecommented/Button_Install");
+
+        Assert.Contains("OpenURL market://details?id=" + game.highlyGamePackageId, Log);
+        Assert.Null(GameObject.Find("AdHighlyRecommented"));
+        Assert.False(LoadingOnces.Instance.isFirstAppShowHighRecommented);
+    }
+
+    [Fact]
     public void NextLaunchTakesTheListsFromTheCache()
     {
         Boot();
