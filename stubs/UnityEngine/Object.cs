@@ -54,12 +54,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            Object o = other as Object;
-            if (o == null && other != null && !(other is Object))
-            {
-                return false;
-            }
-            return this == o;
+            return (other == null || other is Object) && this == (Object)other;
         }
 
         public override int GetHashCode()
