@@ -201,7 +201,7 @@ namespace UnityEngine
         /// Instantiate: copies the object's hierarchy (a component brings its object along), puts the
         /// copy in the scene and wakes it if active.
         /// </summary>
-        internal static Object InstantiateInScene(Object original, Transform parent, bool worldPositionStays)
+        internal static Object InstantiateInScene(Object original, Transform parent)
         {
             if (original == null)
             {

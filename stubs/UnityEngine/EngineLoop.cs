@@ -124,11 +124,6 @@ namespace UnityEngine
             roots.Remove(go);
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            return roots.IndexOf(go);
-        }
-
         /// <summary>
         /// Runs action at the start of the next frame, as a network answer would arrive.
         /// </summary>
@@ -148,20 +143,6 @@ namespace UnityEngine
         internal static void PressKey(KeyCode key)
         {
             Input.Press(key);
-        }
-
-        /// <summary>
-        /// Sends OnApplicationPause to every active script, as the phone does on leaving and return.
-        /// </summary>
-        internal static void Pause(bool isPaused)
-        {
-            foreach (MonoBehaviour b in Behaviours())
-            {
-                if (b.awoken && b.isActiveAndEnabled)
-                {
-                    Messages.Call(b, "OnApplicationPause", isPaused);
-                }
-            }
         }
 
         static List<MonoBehaviour> Behaviours()

@@ -69,17 +69,17 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.InstantiateInScene(original, null, true);
+            return Cloner.InstantiateInScene(original, null);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.InstantiateInScene(original, null, true);
+            return (T)Cloner.InstantiateInScene(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.InstantiateInScene(original, parent, false);
+            return (T)Cloner.InstantiateInScene(original, parent);
         }
 
         public static void Destroy(Object obj)

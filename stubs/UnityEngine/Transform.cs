@@ -187,12 +187,6 @@ namespace UnityEngine
             get { return parentTransform != null ? parentTransform.children : null; }
         }
 
-        public int GetSiblingIndex()
-        {
-            List<Transform> siblings = Siblings;
-            return siblings == null ? EngineLoop.RootIndex(gameObject) : siblings.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             List<Transform> siblings = Siblings;
