@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Lobby popup offering one of PromotionGameManager's highly recommended games.
+/// Lobby popup offering one of PromotionGameManager's highly recommended games, picked by showWeight.
 /// </summary>
 public class AdHighlyRecommented : MonoBehaviour
 {
@@ -27,12 +27,11 @@ public class AdHighlyRecommented : MonoBehaviour
     public void CheckIsShowAdHighlyRecommented(bool isFirstShow)
     {
         List<HighlyPromotionGameInfo> games = PromotionGameManager.instance.HighlyPromotionGameInfoList;
-        int interval = PlayFabManager.instance.showInterval < 1 ? 1 : PlayFabManager.instance.showInterval;
-        if (games.Count < 1 || (!isFirstShow && LoadingOnces.Instance.playTimes % interval != 0))
+        if (games.Count < 1 || (!isFirstShow && LoadingOnces.Instance.playTimes % PlayFabManager.instance.showInterval != 0))
         {
             return;
         }
-        _gameInfo = games[Random.Range(0, games.Count)];
+        _gameInfo = games[MapLevelPlane.GetShowIndex(games)];
         _iconImg.texture = _gameInfo.highlyGameIconTexture;
         _gameNameTxt.text = _gameInfo.gameName;
         gameObject.SetActive(true);

@@ -64,6 +64,8 @@ public class GameManager : MonoBehaviour, EventListener
     private void Awake()
     {
         Instance = this;
+        // The weapon taken on trial from the result screen is carried in this match.
+        WeaponManager.Instance.SetTryWeaponName(ArchiveData.GetInstance().GetPlayerTryWeaponName());
         // Scene objects are found by exact name; if any is missing this throws and the rest of the
         // wiring is skipped.
         _spawnPool = GameObject.Find("SpawnPool").GetComponent<SpawnPool>();

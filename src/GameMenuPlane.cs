@@ -80,6 +80,9 @@ public class GameMenuPlane : UIBaseWindow
         {
             GameValue.level = Player.CurrentUser.GetSceneCurrentLevel(GameValue.mapId);
         }
+        // The match reads its map and level from GameConst, as MapChoosePlane sets them.
+        GameConst.GetInstance().currentMapName = "ChooseMapBtn" + GameValue.mapId;
+        GameConst.GetInstance().currentMapLevel = GameValue.level;
 
         UIMainController.GetInstance().Push(UIType.Loading);
         StartCoroutine(UIWindowManager.GetInstance().GetWindow(UIType.Loading).GetComponent<LoadingGame>().LoadScene(GameValue.s_CurrentSceneName));

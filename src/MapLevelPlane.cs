@@ -268,7 +268,7 @@ public class MapLevelPlane : MonoBehaviour
         UpdateRecommentedMessage(adhrm);
     }
 
-    int GetShowIndex(List<HighlyPromotionGameInfo> infoList)
+    public static int GetShowIndex(List<HighlyPromotionGameInfo> infoList)
     {
         int currentIndex = -1;
         int totalNum = 0;

@@ -61,7 +61,7 @@ public class WeaponChooseItemInGame : MonoBehaviour {
         // The price badge appears only for unowned guns, so unowned non-gun items show no price.
         _buyTipsAndPriceImg.gameObject.SetActive(_currentItem.isGun && !_isOwnedWeapon);
         if (_buyTipsAndPriceImg.gameObject.activeSelf) {
-            _buyTipsAndPriceImg.gameObject.GetComponentInChildren<Text>().text = "$" + _currentItem.uPrice;
+            _buyTipsAndPriceImg.gameObject.GetComponentInChildren<Text>(true).text = "$" + _currentItem.uPrice;
         }
     }
 

@@ -27,9 +27,13 @@ public class GameMenuTests : WindowTest
         Click("GameMenu/Button_Back");
         Assert.Equal(UIType.StartGame, Top);
         Open(UIType.GameMenu);
+        ArchiveData.GetInstance().SetMapLevel("ChooseMapBtn1", 3);
+        GameValue.mapId = GameValue.level = -1;
         Click("GameMenu/Button_Play");
         Assert.Equal(UIType.Loading, Top);
         Wait(0.3f);
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        Assert.Equal("3", TextOf("HUD/Text_Level"));
+        Assert.Contains("Event_Start_Play_Map_ChooseMapBtn1_3", Log);
     }
 }

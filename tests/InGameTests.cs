@@ -50,6 +50,7 @@ public class InGameTests : MatchTest
         PointerInput.Tap(GameObject.Find("GridLayOutGroup").transform.GetChild(1).Find("Button_Buy").gameObject);
         Assert.Equal(2, player.CurrentWeaponIndex.Get());
         Assert.False(Shown("WeaponChooseInGame"));
+        Assert.DoesNotContain("NullReferenceException", Log);
 
         PointerInput.Tap(GameObject.Find("HUD/Button_Weapon"));
         PointerInput.Tap(GameObject.Find("GridLayOutGroup_Unowned").transform.GetChild(0).Find("Button_Buy").gameObject);

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text.Json.Nodes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -99,6 +100,28 @@ public class ResultScreenTests : MatchTest
 
         Assert.Equal("Grenade", ArchiveData.GetInstance().GetPlayerTryWeaponName());
         Assert.Equal(grenades + 5, ArchiveData.GetInstance().GetGrenadeNum());
+    }
+
+    [Fact]
+    public void AGunTriedAfterALossIsCarriedInTheReplay()
+    {
+        PlayerPrefs.SetString("weapon", "11111110");
+        StartMatch();
+        Wait(92f);
+        Assert.Equal("M79", TextOf("TryWeaponPlane/Text_WeaponName"));
+        Click("TryWeaponPlane/Button_WatchAds");
+        Wait(0.5f);
+
+        Click("UIFinish/Button_Replay");
+        Click("Bottom/Button_Play");
+        Wait(0.5f);
+        Click("HUD/Button_Weapon");
+        Transform row = GameObject.Find("GridLayOutGroup_Unowned").transform.GetChild(0);
+        Assert.Equal("M79", row.GetComponentInChildren<Text>().text);
+        Assert.False(row.Find("Image_CostMoney").gameObject.activeSelf);
+        PointerInput.Tap(row.Find("Button_Buy").gameObject);
+        Assert.Equal(8, GameObject.Find("Player").GetComponent<vp_PlayerEventHandler>().CurrentWeaponIndex.Get());
+        Assert.False(Shown("WeaponChooseInGame"));
     }
 
     [Fact]
