@@ -39,6 +39,12 @@ public static class Program
                 Console.Out.WriteLine("! " + e.Message);
             }
         }
+        // The end of input quits as the quit command does.
+        if (!EngineLoop.QuitRequested)
+        {
+            Application.Quit();
+        }
+        EngineLoop.Step(FrameTime);
         PromotionServer.Stop();
         return 0;
     }
@@ -72,6 +78,16 @@ public static class Program
                 break;
             case "hit":
                 Hit(words);
+                break;
+            case "hurt":
+                GameObject.Find("Player").GetComponent<vp_FPPlayerDamageHandler>().Damage(float.Parse(words[1], CultureInfo.InvariantCulture));
+                EngineLoop.Step(FrameTime);
+                break;
+            case "drag":
+                Drag(words);
+                break;
+            case "where":
+                Where(Active(words[1]).transform);
                 break;
             case "show":
                 Show(words.Length > 1 ? Active(words[1]) : null);
@@ -121,6 +137,22 @@ public static class Program
         Health health = Active(words[1]).GetComponent<Health>();
         health.Damage(float.Parse(rest[0], CultureInfo.InvariantCulture), rest.Length > 1 && rest[1] == "head");
         EngineLoop.Step(FrameTime);
+    }
+
+    /// <summary>
+    /// A finger holds the control at axis values X, Y until the next drag of it; 0 0 lets go.
+    /// </summary>
+    static void Drag(string[] words)
+    {
+        string[] axes = words[2].Split(' ');
+        Active(words[1]).GetComponent<ETCBase>().axisValue = new Vector2(float.Parse(axes[0], CultureInfo.InvariantCulture), float.Parse(axes[1], CultureInfo.InvariantCulture));
+        EngineLoop.Step(FrameTime);
+    }
+
+    static void Where(Transform target)
+    {
+        Vector3 position = target.position;
+        Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.##}, {2:0.##}, {3:0.##}), turned {4:0.#}", target.name, position.x, position.y, position.z, target.eulerAngles.y));
     }
 
     static void Show(GameObject below)

@@ -88,4 +88,33 @@ public class MatchTests : MatchTest
         Assert.Equal("0/7", TextOf("HUD/Text_Enemy"));
         Assert.NotEmpty(GameObject.Find("SpawnPool").GetComponentsInChildren<PickUpWeaponItem>());
     }
+
+    [Fact]
+    public void APlayerShotDeadLosesTheMatchWithTheKillsSoFar()
+    {
+        StartMatch();
+        Wait(2.1f);
+        Enemies[0].Damage(100f, false);
+        vp_FPPlayerDamageHandler player = GameObject.Find("Player").GetComponent<vp_FPPlayerDamageHandler>();
+
+        player.Damage(30f);
+        EngineLoop.Step(Frame);
+        Assert.Equal("70", TextOf("HUD/Text_HP"));
+        player.Damage(80f);
+        Wait(2.1f);
+
+        Assert.True(Shown("UIFinish/Title_Lose"));
+        Assert.Equal("1", TextOf("UIFinish/Text_Kills"));
+    }
+
+    [Fact]
+    public void HoldingTheWalkJoystickMovesThePlayerForward()
+    {
+        StartMatch();
+        GameObject.Find("WalkController").GetComponent<ETCJoystick>().axisValue = new Vector2(0f, 1f);
+
+        Wait(1f);
+
+        Assert.True(GameObject.Find("Player").transform.position.z > 3f);
+    }
 }

@@ -84,14 +84,14 @@ public class PlayFabTests : GameTest
         JsonNode title = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PlayFab", "Title.json")));
         title["Players"].AsArray().Add(JsonNode.Parse("{\"PlayFabId\":\"00000000000000AA\",\"CustomId\":\"" + SystemInfo.deviceUniqueIdentifier +
             "\",\"DisplayName\":\"Veteran\",\"CountryCode\":\"DE\",\"Created\":\"2018-01-01T00:00:00Z\",\"PublisherData\":{},\"Statistics\":" +
-            "{\"GlobalHeadShotLeaderboard\":10,\"GlobalHeadShotLeaderboard2\":5,\"GlobalKillLeaderboard\":40,\"GlobalKillLeaderboard2\":20}}"));
+            "{\"GlobalHeadShotLeaderboard\":10,\"GlobalHeadShotLeaderboard2\":5,\"GlobalKillLeaderboard\":40,\"GlobalKillLeaderboard2\":20,\"GlobalKillLeaderboard_MaxNum\":100}}"));
         File.WriteAllText(DataFile("PlayFabTitle.json"), title.ToJsonString());
 
         Boot();
 
         JsonNode statistics = Self(Title)["Statistics"];
         Assert.Equal(15, (int)statistics["GlobalHeadShotLeaderboard_MaxNum"]);
-        Assert.Equal(60, (int)statistics["GlobalKillLeaderboard_MaxNum"]);
+        Assert.Equal(100, (int)statistics["GlobalKillLeaderboard_MaxNum"]);
         Assert.Equal(15, ArchiveData.GetInstance().GetHeadshotNum());
         Assert.Equal(60, ArchiveData.GetInstance().GetKillNum());
         Assert.Equal("Veteran", ArchiveData.GetInstance().GetSelfName());

@@ -52,6 +52,19 @@ public class ResultScreenTests : MatchTest
     }
 
     [Fact]
+    public void QuittingOnTheResultScreenKeepsTheReward()
+    {
+        StartMatch();
+        Win();
+
+        Application.Quit();
+        EngineLoop.Step(Frame);
+        Restart();
+
+        Assert.Equal(600, ArchiveData.GetInstance().GetPlayerMoney());
+    }
+
+    [Fact]
     public void TimeRunningOutWarnsThenLosesAndReplayKeepsTheLevel()
     {
         StartMatch(3);

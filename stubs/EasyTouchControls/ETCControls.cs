@@ -1,4 +1,4 @@
-// Stand-in for Easy Touch Controls: the touch pad, the joystick and ETCInput; no touches arrive, only taps.
+// Stand-in for Easy Touch Controls: the touch pad, the joystick and ETCInput; taps arrive, and a held control's two axes.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -10,6 +10,17 @@ public abstract class ETCBase : MonoBehaviour
     /// Whether the control keeps its touch when the finger slides off it.
     /// </summary>
     internal bool isSwipeOut;
+
+    /// <summary>
+    /// The names ETCInput.GetAxis answers this control's two axes under, as the inspector sets them.
+    /// </summary>
+    public string axisXName;
+    public string axisYName;
+
+    /// <summary>
+    /// Where the finger holds the control, each axis from -1 to 1; zero when released.
+    /// </summary>
+    internal Vector2 axisValue;
 }
 
 public class ETCJoystick : ETCBase
@@ -76,10 +87,24 @@ public static class ETCInput
     }
 
     /// <summary>
-    /// Axes move only under a finger, and the phone's touches never reach this player.
+    /// The axis of that name on the first active control that carries it, or 0.
     /// </summary>
     public static float GetAxis(string axisName)
     {
+        foreach (GameObject root in EngineLoop.Roots())
+        {
+            foreach (ETCBase control in root.GetComponentsInChildren<ETCBase>())
+            {
+                if (control.axisXName == axisName)
+                {
+                    return control.axisValue.x;
+                }
+                if (control.axisYName == axisName)
+                {
+                    return control.axisValue.y;
+                }
+            }
+        }
         return 0f;
     }
 }

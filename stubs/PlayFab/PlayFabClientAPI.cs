@@ -74,6 +74,8 @@ namespace PlayFab
 
         class Title
         {
+            /// <summary>Statistics that keep the highest value posted, as a title sets them.</summary>
+            public List<string> MaxStatistics = new List<string>();
             public List<Player> Players = new List<Player>();
             public Dictionary<string, JsonElement> TitleData = new Dictionary<string, JsonElement>();
             public List<TitleEvent> Events = new List<TitleEvent>();
@@ -335,7 +337,12 @@ namespace PlayFab
             {
                 foreach (StatisticUpdate update in request.Statistics ?? new List<StatisticUpdate>())
                 {
-                    self.Statistics[update.StatisticName] = update.Value;
+                    int old;
+                    bool keepsOld = CurrentTitle.MaxStatistics.Contains(update.StatisticName) && self.Statistics.TryGetValue(update.StatisticName, out old) && old > update.Value;
+                    if (!keepsOld)
+                    {
+                        self.Statistics[update.StatisticName] = update.Value;
+                    }
                 }
                 Save();
                 return new UpdatePlayerStatisticsResult();

@@ -3,9 +3,31 @@ using UnityEngine;
 
 public class vp_FPInputMobile : MonoBehaviour
 {
+    public float walkSpeed = 4f;
+    /// <summary>Degrees a second at a full look axis.</summary>
+    public float turnSpeed = 90f;
+
     public vp_PlayerEventHandler FPPlayer
     {
         get { return GetComponent<vp_PlayerEventHandler>(); }
+    }
+
+    /// <summary>
+    /// Each frame the player walks along its facing on the ground by the move axes and turns by the
+    /// look axes, as the mobile controls plugged into vp_InputMobile answer them.
+    /// </summary>
+    void Update()
+    {
+        if (vp_InputMobile.MoveAxisCallback != null)
+        {
+            Vector3 move = new Vector3(vp_InputMobile.MoveAxisCallback("Horizontal"), 0f, vp_InputMobile.MoveAxisCallback("Vertical"));
+            transform.position += Quaternion.Euler(0f, transform.eulerAngles.y, 0f) * move * walkSpeed * Time.deltaTime;
+        }
+        if (vp_InputMobile.LookAxisCallback != null)
+        {
+            Vector3 look = new Vector3(-vp_InputMobile.LookAxisCallback("Mouse Y"), vp_InputMobile.LookAxisCallback("Mouse X"), 0f);
+            transform.eulerAngles += look * turnSpeed * Time.deltaTime;
+        }
     }
 }
 

@@ -98,6 +98,9 @@ namespace UnityEngine
             Debug.Log("OpenURL " + url);
         }
 
+        /// <summary>
+        /// The player quits at the end of this frame.
+        /// </summary>
         public static void Quit()
         {
             Debug.Log("Application.Quit");

@@ -43,7 +43,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs one frame: queued service callbacks, Start, Update, coroutines, invokes, tweens,
-        /// LateUpdate, end-of-frame coroutines, destroys, then a pending scene load.
+        /// LateUpdate, end-of-frame coroutines, destroys, a pending scene load, then a quit.
         /// </summary>
         public static void Step(float deltaTime)
         {
@@ -61,6 +61,21 @@ namespace UnityEngine
             RunDestroys();
             RunSceneLoads();
             Input.EndFrame();
+            if (QuitRequested)
+            {
+                Quit();
+            }
+        }
+
+        /// <summary>
+        /// As Unity quits at the end of the frame: every live object is disabled and destroyed.
+        /// </summary>
+        static void Quit()
+        {
+            foreach (GameObject root in roots.ToArray())
+            {
+                Lifecycle.DestroyNow(root);
+            }
         }
 
         /// <summary>
