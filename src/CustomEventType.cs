@@ -1,5 +1,6 @@
 /// <summary>
-/// Another name for a LeanTween event id; its callers use Event instead.
+/// LeanTween event ids under another name: EVENT_POSTRELOADREWARD is the id GameController listens
+/// for as Event.UI_REWARD_DOUBLE_CLICK.
 /// </summary>
 public enum CustomEventType
 {

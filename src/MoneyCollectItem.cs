@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A coin of UIMoneyCollect: a copy of the template, told by SetOriginT which enemy it comes from,
-/// flies to the coin counter for flyTime seconds and is gone.
+/// A coin of UIMoneyCollect: a copy of the template, told by SetOriginT which enemy it comes from;
+/// it stays where it was made and is gone after flyTime seconds.
 /// </summary>
 public class MoneyCollectItem : MonoBehaviour
 {

@@ -62,9 +62,8 @@ public class UIFinish : MonoBehaviour
 
         EventTriggerListener.OnClickAddListener(buyBtn, OnClickBuyBtn, true);
         EventTriggerListener.OnClickAddListener(_noAdsBtn, OnClickNoAdsBtn, true);
-        // Next and Replay go back to the lobby, which opens the level chooser at the next or the same level.
-        EventTriggerListener.OnClickAddListener(_nextBtn, () => { LoadingOnces.Instance.isToNextLevel = true; LoadingScenesManager.GetInstance.LoadStartScene(); }, true);
-        EventTriggerListener.OnClickAddListener(_replyBtn, () => { LoadingOnces.Instance.isRetryCurrentLevel = true; LoadingScenesManager.GetInstance.LoadStartScene(); }, true);
+        EventTriggerListener.OnClickAddListener(_nextBtn, OnClickNextBtn, true);
+        EventTriggerListener.OnClickAddListener(_replyBtn, OnClickReplayBtn, true);
     }
 
     public void OnEnable()
@@ -235,9 +234,23 @@ public class UIFinish : MonoBehaviour
         PurchaseManage.instance.BuyProduct(_noAdsProductId);
     }
 
+    // Next and Replay go back to the lobby, which opens the level chooser at the next or the same
+    // level.
+    private void OnClickNextBtn()
+    {
+        LoadingOnces.Instance.isToNextLevel = true;
+        LoadingScenesManager.GetInstance.LoadStartScene();
+    }
+
+    private void OnClickReplayBtn()
+    {
+        LoadingOnces.Instance.isRetryCurrentLevel = true;
+        LoadingScenesManager.GetInstance.LoadStartScene();
+    }
+
     public void OnDoubleClicked()
     {
-        LeanTween.dispatchEvent((int)Event.UI_REWARD_DOUBLE_CLICK);
+        LeanTween.dispatchEvent((int)CustomEventType.EVENT_POSTRELOADREWARD);
         // Hidden after dispatching. CheckRewardVideoState may show it again while isDoubleReward
         // is still false.
         vp_Utility.Activate(btnDoubleReward.gameObject, false);

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using TelneDor.Services.Promotion;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -120,5 +122,26 @@ public abstract class GameTest : IDisposable
     protected string DataFile(string name)
     {
         return Path.Combine(dataFolder, name);
+    }
+
+    protected static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    /// <summary>
+    /// The PlayFab stand-in's title file of this install.
+    /// </summary>
+    protected JsonNode Title
+    {
+        get { return JsonNode.Parse(File.ReadAllText(DataFile("PlayFabTitle.json"))); }
+    }
+
+    /// <summary>
+    /// This phone's player in title.
+    /// </summary>
+    protected static JsonNode Self(JsonNode title)
+    {
+        return title["Players"].AsArray().First(p => (string)p["CustomId"] == SystemInfo.deviceUniqueIdentifier);
     }
 }

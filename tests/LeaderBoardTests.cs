@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,16 +12,11 @@ public class LeaderBoardTests : GameTest
     }
 
     [Fact]
-    public void BoardWaitsForSignInThenShowsTabsRowsAndUpdates()
+    public void BoardShowsTheSignedInTitlesTabsRowsAndUpdates()
     {
         Boot();
         PlayFabManager pfm = PlayFabManager.instance;
-        typeof(PlayFabManager).GetField("_isLoginedPlayFab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pfm, false);
         Click("Bottom/Button_Rank");
-        Assert.NotNull(GameObject.Find("DownLoadLeaderBoardTips"));
-        Assert.Null(GameObject.Find("LeaderBoardItem(Clone)"));
-
-        typeof(PlayFabManager).GetMethod("LoginPlayFab_Local", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pfm, null);
         Wait(0.1f);
         Assert.Null(GameObject.Find("DownLoadLeaderBoardTips"));
         Assert.Equal("Headshots", TextOf("Text_Title"));

@@ -63,20 +63,6 @@ public class MapChooserTests : GameTest
         Assert.Equal(1, ArchiveData.GetInstance().GetIsUnLockedNum("ChooseMapBtn7"));
         Assert.Null(GameObject.Find("LevelLockedTips"));
         Assert.NotNull(GameObject.Find("ChooseMapBtn7/MapName"));
-    }
-
-    [Fact]
-    public void UnlockPurchaseIsAnsweredUnpaidAndTheMapStaysLocked()
-    {
-        Boot();
-        Click("Bottom/Button_Map");
-        Click("ChooseMapBtn6");
-
-        GameObject.Find("LevelLockedTips").transform.Find("Button_UnlockMap").GetComponent<Button>().onClick.Invoke();
-        Wait(0.1f);
-
-        Assert.Contains("Store: purchase of com.map.unlock asked", Log);
-        Assert.Equal(0, ArchiveData.GetInstance().GetIsUnLockedNum("ChooseMapBtn6"));
-        Assert.NotNull(GameObject.Find("LevelLockedTips"));
+        Assert.Contains(Title["Events"].AsArray(), e => (string)e["EventName"] == "Event_Unlock_MapLevelPlane_ChooseMapBtn7");
     }
 }

@@ -41,11 +41,6 @@ public abstract class MatchTest : GameTest
         KillAll();
         Wait(2.1f);
     }
-
-    protected static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
 }
 
 public class MatchTests : MatchTest

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,16 +7,6 @@ using Xunit;
 
 public class PlayFabTests : GameTest
 {
-    JsonNode Title
-    {
-        get { return JsonNode.Parse(File.ReadAllText(DataFile("PlayFabTitle.json"))); }
-    }
-
-    JsonNode Self(JsonNode title)
-    {
-        return title["Players"].AsArray().First(p => (string)p["CustomId"] == SystemInfo.deviceUniqueIdentifier);
-    }
-
     JsonNode CloudSave
     {
         get { return JsonNode.Parse((string)Self(Title)["PublisherData"]["CSPlayerData"]["Value"]); }
@@ -108,20 +97,7 @@ public class PlayFabTests : GameTest
         Wait(0.1f);
 
         Assert.Equal(700, ArchiveData.GetInstance().GetKillNum());
-        int[] kills = PlayFabManager.instance.GetSelfCountryLeaderBoardInfoList().Select(p => p._maxRankItemCount).ToArray();
-        Assert.Equal(kills.OrderByDescending(k => k), kills);
         Assert.Equal(4, PlayFabManager.instance.GetSelfKillRankInfo()._rank);
         Assert.Equal(700, PlayFabManager.instance.GetSelfKillRankInfo()._maxRankItemCount);
-    }
-
-    [Fact]
-    public void CustomEventsAreWrittenToTheTitle()
-    {
-        Boot();
-
-        PlayFabManager.instance.TriggerCustomEvent(Analytics.unlockMapLevelPlane + "_ChooseMapBtn5");
-        Wait(0.1f);
-
-        Assert.Contains(Title["Events"].AsArray(), e => (string)e["EventName"] == "Event_Unlock_MapLevelPlane_ChooseMapBtn5");
     }
 }

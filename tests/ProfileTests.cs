@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -50,8 +49,7 @@ public class ProfileTests : GameTest
 
         Assert.Equal("Alice", TextOf("SelfInfo/Text_Name"));
         Assert.Equal("HeadSprite" + head, GameObject.Find("SelfInfo/Image_Head").GetComponent<Image>().sprite.name);
-        JsonNode self = JsonNode.Parse(File.ReadAllText(DataFile("PlayFabTitle.json")))["Players"].AsArray()
-            .First(p => (string)p["CustomId"] == SystemInfo.deviceUniqueIdentifier);
+        JsonNode self = Self(Title);
         Assert.Equal("Alice", (string)self["DisplayName"]);
         Assert.Equal(head.ToString(), (string)self["PublisherData"]["HeadSpriteIndex"]["Value"]);
     }

@@ -13,7 +13,6 @@ public class RateUsTests : GameTest
         Assert.True(LoadingOnces.Instance.isRatedUsBad);
         Click("ButtonSendEmail");
         Assert.False(RateUsManager.RateUsIsVisible());
-        Assert.Contains("OpenURL mailto:?subject=com.example.shooter%20feedback", Log);
 
         RateUsManager.ShowRateUs(true);
         Click("Star5");

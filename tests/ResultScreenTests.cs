@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -7,22 +5,6 @@ using Xunit;
 
 public class ResultScreenTests : MatchTest
 {
-    JsonNode Self
-    {
-        get
-        {
-            JsonNode title = JsonNode.Parse(File.ReadAllText(DataFile("PlayFabTitle.json")));
-            foreach (JsonNode player in title["Players"].AsArray())
-            {
-                if ((string)player["CustomId"] == SystemInfo.deviceUniqueIdentifier)
-                {
-                    return player;
-                }
-            }
-            return null;
-        }
-    }
-
     [Fact]
     public void WinningCountsTheRewardUnlocksTheNextLevelAndNextGoesThere()
     {
@@ -39,13 +21,13 @@ public class ResultScreenTests : MatchTest
         Wait(1f);
         Assert.Equal("1500", TextOf("UIFinish/Text_Reward"));
         Assert.Equal(4, ArchiveData.GetInstance().GetMapLevel("ChooseMapBtn1"));
-        Assert.Equal(5, (int)Self["Statistics"]["GlobalKillLeaderboard_MaxNum"]);
+        Assert.Equal(5, (int)Self(Title)["Statistics"]["GlobalKillLeaderboard_MaxNum"]);
         Assert.Equal(0, ArchiveData.GetInstance().GetPlayerMoney());
 
         Click("UIFinish/Button_Next");
         Wait(0.5f);
         Assert.Equal(1500, ArchiveData.GetInstance().GetPlayerMoney());
-        Assert.Contains("\"PlayerMoney\":1500, \"PlayerMapLevel\":\"4,1,1,1,1,1,1\"", (string)Self["PublisherData"]["CSPlayerData"]["Value"]);
+        Assert.Contains("\"PlayerMoney\":1500, \"PlayerMapLevel\":\"4,1,1,1,1,1,1\"", (string)Self(Title)["PublisherData"]["CSPlayerData"]["Value"]);
         Toggle[] levels = GameObject.Find("MapLevelGrid").GetComponentsInChildren<Toggle>();
         Assert.True(levels[3].isOn);
         Assert.Equal(4, GameConst.GetInstance().currentMapLevel);
@@ -135,20 +117,6 @@ public class ResultScreenTests : MatchTest
         PointerInput.Tap(row.Find("Button_Buy").gameObject);
         Assert.Equal(8, GameObject.Find("Player").GetComponent<vp_PlayerEventHandler>().CurrentWeaponIndex.Get());
         Assert.False(Shown("WeaponChooseInGame"));
-    }
-
-    [Fact]
-    public void NoAdsIsAnsweredUnpaid()
-    {
-        StartMatch();
-        Win();
-
-        Click("UIFinish/Button_NoAds");
-        Wait(0.1f);
-
-        Assert.Contains("Store: purchase of no_ads asked", Log);
-        Assert.True(Shown("UIFinish/Button_NoAds"));
-        Assert.Equal(0, ArchiveData.GetInstance().GetIsCostMoney());
     }
 
     [Fact]

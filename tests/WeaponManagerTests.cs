@@ -18,11 +18,6 @@ public class WeaponManagerTests : GameTest
         return manager;
     }
 
-    static string Owned(WeaponManager manager)
-    {
-        return manager.WeaponString();
-    }
-
     [Fact]
     public void FreshInstallKeepsOnlyTheFirstTwoOwned()
     {
@@ -33,7 +28,7 @@ public class WeaponManagerTests : GameTest
 
         manager.InitWeapon();
 
-        Assert.Equal("11000", Owned(manager));
+        Assert.Equal("11000", manager.WeaponString());
         Assert.Equal("11000", PlayerPrefs.GetString("weapon"));
     }
 
@@ -45,7 +40,7 @@ public class WeaponManagerTests : GameTest
 
         manager.InitWeapon();
 
-        Assert.Equal("110100", Owned(manager));
+        Assert.Equal("110100", manager.WeaponString());
     }
 
     [Fact]
@@ -57,7 +52,7 @@ public class WeaponManagerTests : GameTest
 
         manager.InitWeapon();
 
-        Assert.Equal("11000", Owned(manager));
+        Assert.Equal("11000", manager.WeaponString());
         Assert.Equal("110000", PlayerPrefs.GetString("weapon"));
     }
 }

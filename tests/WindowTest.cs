@@ -15,9 +15,4 @@ public abstract class WindowTest : GameTest
         UIMainController.GetInstance().Push(type);
         Wait(0.1f);
     }
-
-    protected static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
 }

@@ -11,11 +11,6 @@ namespace UnityEngine
         {
             get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
         }
-
-        public byte[] bytes
-        {
-            get { return data; }
-        }
     }
 
     public class Texture : Object
@@ -115,10 +110,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length
-        {
-            get { return 0f; }
-        }
     }
 
     public class Material : Object
@@ -132,7 +123,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
     }
 
     public class SpriteRenderer : Renderer

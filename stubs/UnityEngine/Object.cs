@@ -18,11 +18,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;
@@ -148,8 +143,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool placeInScene)
@@ -210,11 +203,6 @@ namespace UnityEngine
             {
                 Lifecycle.Deactivate(this);
             }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public T AddComponent<T>() where T : Component
@@ -479,17 +467,6 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return owner.CompareTag(value);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
@@ -515,34 +492,9 @@ namespace UnityEngine
             return owner.GetComponentInChildren<T>(includeInactive);
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return owner.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
         }
     }
 
@@ -624,19 +576,9 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c.methodName == methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, c => c.root == routine);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             Coroutines.Stop(this, c => c == routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.Stop(this, c => true);
         }
 
         public void Invoke(string methodName, float time)

@@ -3,12 +3,10 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled = true;
     }
 
     public class Collision
     {
-        public GameObject gameObject { get; internal set; }
     }
 
     public struct RaycastHit

@@ -204,11 +204,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         /// <summary>
         /// A child by name, or a path of names such as "Top/Button_Back"; inactive children count.
         /// </summary>

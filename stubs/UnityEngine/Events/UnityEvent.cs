@@ -141,11 +141,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
         public override void RemoveAllListeners()
         {
             listeners.Clear();

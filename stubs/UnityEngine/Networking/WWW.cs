@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW: a real fetch of file:// from disk or http:// over loopback.
+// Stand-in for UnityEngine.WWW: a real fetch of file:// from disk or of http:// over the network.
 using System;
 using System.Collections.Generic;
 using System.IO;
