@@ -80,7 +80,7 @@ public static class Program
                 Hit(words);
                 break;
             case "hurt":
-                GameObject.Find("Player").GetComponent<vp_FPPlayerDamageHandler>().Damage(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Active("Player").GetComponent<vp_FPPlayerDamageHandler>().Damage(float.Parse(words[1], CultureInfo.InvariantCulture));
                 EngineLoop.Step(FrameTime);
                 break;
             case "drag":
