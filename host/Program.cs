@@ -83,6 +83,10 @@ public static class Program
                 Active("Player").GetComponent<vp_FPPlayerDamageHandler>().Damage(float.Parse(words[1], CultureInfo.InvariantCulture));
                 EngineLoop.Step(FrameTime);
                 break;
+            case "touch":
+                Active(words[1]).SendMessage("OnTriggerEnter", Active("Player").GetComponent<Collider>());
+                EngineLoop.Step(FrameTime);
+                break;
             case "drag":
                 Drag(words);
                 break;
