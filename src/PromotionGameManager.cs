@@ -132,7 +132,7 @@ public class PromotionGameManager : MonoBehaviour {
 
 			localJsonTxtMessage = textAsset.text;
 
-			Byte[] buffer = Encoding.ASCII.GetBytes(localJsonTxtMessage.ToCharArray());
+			Byte[] buffer = Encoding.UTF8.GetBytes(localJsonTxtMessage.ToCharArray());
 			Debug.Log (timedfilePath);
 			File.WriteAllBytes(timedfilePath, buffer);
 		} else{
@@ -141,16 +141,15 @@ public class PromotionGameManager : MonoBehaviour {
 			//加载网络资源到本地，限制死只能加载本地资源。
 			WWW w = new WWW(url);
 
-			// This busy-waits on the main thread until the file read finishes, and only keeps the
-			// text while no error is reported.
+			// This busy-waits on the main thread until the file read finishes, then keeps the text
+			// if no error is reported.
 			while (!w.isDone){
+			}
+			if(w != null && string.IsNullOrEmpty(w.error)){
 
-				if(w != null && string.IsNullOrEmpty(w.error)){
-
-					localJsonTxtMessage = w.text;
-				}else{
-					Debug.Log(w.error); 
-				}
+				localJsonTxtMessage = w.text;
+			}else{
+				Debug.Log(w.error); 
 			}
 		}
 
@@ -219,22 +218,21 @@ public class PromotionGameManager : MonoBehaviour {
 
 
 					while (!w.isDone){
+					}
+					if(w != null && string.IsNullOrEmpty(w.error)){
 
-						if(w != null && string.IsNullOrEmpty(w.error)){
+						Texture2D texture2D = new Texture2D(w.texture.width,w.texture.height,TextureFormat.RGB24,false);
+						w.LoadImageIntoTexture(texture2D);
+						highlyInfo.highlyGameIconTexture = texture2D;
 
-							Texture2D texture2D = new Texture2D(w.texture.width,w.texture.height,TextureFormat.RGB24,false);
-							w.LoadImageIntoTexture(texture2D);
-							highlyInfo.highlyGameIconTexture = texture2D;
-
-							if( highlyInfo.highlyGamePackageId != Application.identifier){
-								_highlyPromotionGameList.Add (highlyInfo);
-							}
-
-							Debug.Log ("out local highly Textrue download success");
-							EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_HighlyRecommentedData_DownLoad");
-						}else{
-							Debug.Log(w.error); 
+						if( highlyInfo.highlyGamePackageId != Application.identifier){
+							_highlyPromotionGameList.Add (highlyInfo);
 						}
+
+						Debug.Log ("out local highly Textrue download success");
+						EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_HighlyRecommentedData_DownLoad");
+					}else{
+						Debug.Log(w.error); 
 					}
 
 				}else{
@@ -267,21 +265,20 @@ public class PromotionGameManager : MonoBehaviour {
 					WWW w = new WWW(commonImagepath);
 
 					while (!w.isDone){
+					}
+					if(w != null && string.IsNullOrEmpty(w.error)){
 
-						if(w != null && string.IsNullOrEmpty(w.error)){
+						Texture2D texture2D = new Texture2D(w.texture.width,w.texture.height,TextureFormat.RGB24,false);
+						w.LoadImageIntoTexture(texture2D);
 
-							Texture2D texture2D = new Texture2D(w.texture.width,w.texture.height,TextureFormat.RGB24,false);
-							w.LoadImageIntoTexture(texture2D);
+						commonFlag.commonGameIconTexture = texture2D;
+						_commonPromotionGameList.Add (commonFlag);
 
-							commonFlag.commonGameIconTexture = texture2D;
-							_commonPromotionGameList.Add (commonFlag);
+						Debug.Log ("out local common Textrue download success");
+						EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Common_Recommented_Icon_Chanegd");
 
-							Debug.Log ("out local common Textrue download success");
-							EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Common_Recommented_Icon_Chanegd");
-
-						}else{
-							Debug.Log(w.error); 
-						}
+					}else{
+						Debug.Log(w.error); 
 					}
 				}
 				else{
@@ -322,8 +319,7 @@ public class PromotionGameManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// Saves newly received JSON only when a cached copy already exists, then reloads from the
-	/// cache after 0.2 seconds.
+	/// Saves newly received JSON to the cache, then reloads from the cache after 0.2 seconds.
 	/// </summary>
 	public void ApplyJsonData(bool isHighlyPromotion,string contentMessage) {
 		string fileName = isHighlyPromotion ? _highlyJsonTxtName : _commonJsonTxtName;
@@ -336,10 +332,8 @@ public class PromotionGameManager : MonoBehaviour {
 			Directory.CreateDirectory(targetFilePath);
 		}
 
-		if(File.Exists(targetFilePath+"/"+fileName)){
-			Byte[] buffer = Encoding.ASCII.GetBytes(contentMessage.ToCharArray());
-			File.WriteAllBytes(timedfilePath, buffer);
-		}
+		Byte[] buffer = Encoding.UTF8.GetBytes(contentMessage.ToCharArray());
+		File.WriteAllBytes(timedfilePath, buffer);
 
 		StartCoroutine(DelayTimeCallBack (0.2f,()=>{
 			if(isHighlyPromotion){

@@ -20,4 +20,16 @@ public class MoreGameTests : WindowTest
         Assert.False(Shown("MoreGame"));
         Assert.Equal(UIType.Setting, Top);
     }
+
+    [Fact]
+    public void StandaloneListOpensAndClosesWithoutTheGamesManagers()
+    {
+        GameObject plane = Object.Instantiate(Resources.Load<GameObject>("UIInterface/MoreGame"));
+        Debug.Log("MoreGame opened");
+
+        Click("MoreGame(Clone)/Button_Close");
+
+        Assert.False(plane.activeSelf);
+        Assert.DoesNotContain("Exception", Log);
+    }
 }

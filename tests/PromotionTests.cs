@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using LoadTextures.Cache;
 using TelneDor.Services.Promotion;
 using UnityEngine;
@@ -48,8 +50,22 @@ public class PromotionTests : GameTest
         Boot();
 
         Assert.Equal(new[] { "Block Farm", "Sky Rally" }, CommonGames);
+        Assert.Equal(new[] { "Deep Diver", "Night Racer" }, PromotionGameManager.instance.HighlyPromotionGameInfoList.Select(g => g.gameName).OrderBy(n => n));
         Assert.Contains("out local common Textrue download success", Log);
         Assert.DoesNotContain("DownLoadSuccess", Log);
+    }
+
+    [Fact]
+    public void FirstLaunchKeepsTheTitleDataListWithItsNames()
+    {
+        JsonNode title = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PlayFab", "Title.json")));
+        title["TitleData"]["CommonPromotionMessages"] = "{\"AdContent\":[{\"GameName\":\"天空拉力\",\"GameTextureName\":\"SkyRally.png\",\"GamePackageId\":\"com.example.skyrally\"}]}";
+        Directory.CreateDirectory(dataFolder);
+        File.WriteAllText(DataFile("PlayFabTitle.json"), title.ToJsonString());
+
+        Boot();
+
+        Assert.Equal(new[] { "天空拉力" }, CommonGames);
     }
 
     [Fact]
@@ -74,6 +90,7 @@ public class PromotionTests : GameTest
         Assert.Contains("fromLocal", Log);
         Assert.Contains("Local Has Imgae, Not Load From Server", Log);
         Assert.Equal(new[] { "SkyRacer", "ZombieRun" }, PromotionManager.Instance.GetMoreGameIconListWithOutSelf().Select(m => m.name).OrderBy(n => n));
+        Assert.All(PromotionManager.Instance.moreGameIconList, m => Assert.Equal(64, m.iconTexture.width));
 
         Restart();
         PromotionServer.Stop();
@@ -90,6 +107,34 @@ public class PromotionTests : GameTest
     }
 
     [Fact]
+    public void ASavedItemWithoutAPromotionImageLetsTheOthersLoad()
+    {
+        Boot();
+        Restart();
+        JsonNode config = JsonNode.Parse(File.ReadAllText(DataFile("AqqBaMJfITdyW.txt")));
+        config["itemlist"][0].AsObject().Remove("promotionimageurl");
+        File.WriteAllText(DataFile("AqqBaMJfITdyW.txt"), config.ToJsonString());
+
+        Boot();
+
+        Assert.Equal(new[] { "Shooter", "SkyRacer" }, PromotionManager.Instance.inGameTextureList.Select(m => m.name).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void AnIconShownWithoutAContextLeavesTheManagerRunning()
+    {
+        Boot();
+        GameObject icon = new GameObject("PromotionIcon");
+        icon.AddComponent<TelneDor.Services.Promotion.NGUI.UIPromotionIcon>();
+
+        Wait(1.5f);
+        UnityEngine.Object.Destroy(icon);
+        Wait(0.1f);
+
+        Assert.DoesNotContain("Exception", Log);
+    }
+
+    [Fact]
     public void CacheManagerDownloadsOnceAndThenReadsTheFile()
     {
         Texture2D first = null;
@@ -102,5 +147,26 @@ public class PromotionTests : GameTest
         Assert.Equal(128, first.width);
         Assert.True(File.Exists(DataFile("Cache/png/banner.png")));
         Assert.Equal(128, second.width);
+    }
+
+    [Fact]
+    public void CacheManagerGivesEachCallerItsOwnResultAndCachesOnlySuccesses()
+    {
+        Texture2D icon = null;
+        Texture2D promo = null;
+        bool spriteCalled = false;
+        Sprite sprite = null;
+        CacheManager.GetCache().DownLoad("http://127.0.0.1:47318/files/skyracer_icon.png?v=2", "icon", (Texture2D t) => icon = t);
+        CacheManager.GetCache().DownLoad("http://127.0.0.1:47318/files/skyracer_promo.png", "promo", (Texture2D t) => promo = t);
+        Wait(0.1f);
+        CacheManager.GetCache().DownLoad("http://127.0.0.1:47318/files/missing.png", "missing", (Sprite s) => { spriteCalled = true; sprite = s; });
+        Wait(0.1f);
+
+        Assert.Equal(64, icon.width);
+        Assert.Equal(128, promo.width);
+        Assert.True(File.Exists(DataFile("Cache/png/icon.png")));
+        Assert.True(spriteCalled);
+        Assert.Null(sprite);
+        Assert.False(File.Exists(DataFile("Cache/png/missing.png")));
     }
 }

@@ -44,8 +44,8 @@ namespace LoadTextures.Cache
         private static UnityAction<AudioClip> clipCacheEvent;
 
         /// <summary>
-        /// Callbacks are kept in static fields, one per kind; each overload replaces only the field
-        /// for its own kind.
+        /// Callbacks are kept in static fields, one per kind; each overload sets the field for its
+        /// own kind, and the request that starts next takes the fields and clears them.
         /// </summary>
         public void DownLoad(string url, string identifyId, UnityAction<Texture2D> callback)
         {
@@ -70,9 +70,9 @@ namespace LoadTextures.Cache
             if (!string.IsNullOrEmpty(url))
             {
                 Debug.LogError(url);
-                // The extension is the text after the last '.', e.g. ".../b.png" gives "png" and
+                // The extension is that of the url's path, e.g. ".../b.png?v=2" gives "png" and
                 // the file Cache/png/<id>.png.
-                var _suffix = url.Split('.')[url.Split('.').Length - 1];
+                var _suffix = Path.GetExtension(url.Split('?', '#')[0]).TrimStart('.');
                 Debug.LogError(_suffix);
 
                 string _name = "{0}." + _suffix;
@@ -108,12 +108,18 @@ namespace LoadTextures.Cache
 
         /// <summary>
         /// Decodes the response for every kind whose callback is set, then passes the current
-        /// handler's raw bytes to callback.
+        /// handler's raw bytes to callback if the request succeeded.
         /// </summary>
         IEnumerator DownLoadByUnityWebRequest(string url, Action<byte[]> callback = null)
         {
+            UnityAction<Texture2D> textureEvent = textureCacheEvent;
+            UnityAction<Sprite> spriteEvent = spriteCacheEvent;
+            UnityAction<AudioClip> clipEvent = clipCacheEvent;
+            textureCacheEvent = null;
+            spriteCacheEvent = null;
+            clipCacheEvent = null;
             UnityWebRequest uwr = new UnityWebRequest(url);
-            if (textureCacheEvent != null)
+            if (textureEvent != null)
             {
                 DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
                 uwr.downloadHandler = downloadTexture;
@@ -124,9 +130,9 @@ namespace LoadTextures.Cache
                 {
                     texture = downloadTexture.texture;
                 }
-                textureCacheEvent(texture);
+                textureEvent(texture);
             }
-            if (spriteCacheEvent != null)
+            if (spriteEvent != null)
             {
                 DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
                 uwr.downloadHandler = downloadTexture;
@@ -136,10 +142,10 @@ namespace LoadTextures.Cache
                 {
                     texture = downloadTexture.texture;
                 }
-                Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
-                spriteCacheEvent(sp);
+                Sprite sp = texture == null ? null : Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
+                spriteEvent(sp);
             }
-            if (clipCacheEvent != null)
+            if (clipEvent != null)
             {
                 // Audio is always decoded as WAV, whatever the file extension.
                 DownloadHandlerAudioClip downloadAudioClip = new DownloadHandlerAudioClip(url, AudioType.WAV);
@@ -150,12 +156,13 @@ namespace LoadTextures.Cache
                 {
                     audioClip = downloadAudioClip.audioClip;
                 }
-                clipCacheEvent(audioClip);
+                clipEvent(audioClip);
             }
-            if (callback != null)
+            if (callback != null && string.IsNullOrEmpty(uwr.error))
             {
                 callback(uwr.downloadHandler.data);
             }
+            uwr.Dispose();
         }
 
         IEnumerator DownLoadByWWW(string url, Action<byte[]> callback = null)

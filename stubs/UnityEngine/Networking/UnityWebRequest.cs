@@ -79,5 +79,9 @@ namespace UnityEngine.Networking
             downloadHandler.Receive(body, url);
             return new AsyncOperation { isDone = true, progress = 1f };
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -59,22 +59,19 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The fetch is made when the object is created. Its result counts as arrived once it has been
-    /// read or a frame has passed, so both a coroutine's yield and a loop on isDone see it.
+    /// The fetch is made when the object is created, so it is done at once; a coroutine's yield on
+    /// it goes on next frame, as every yield does.
     /// </summary>
     public class WWW : CustomYieldInstruction
     {
         readonly byte[] data;
         readonly string fetchError;
-        readonly int createdFrame;
-        bool delivered;
 
         public WWW(string url) : this(url, null, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            createdFrame = Time.frameCount;
             data = WebFetch.Fetch(url, postData, headers, out fetchError);
         }
 
@@ -82,30 +79,22 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { return delivered || Time.frameCount > createdFrame; }
+            get { return true; }
         }
 
         public override bool keepWaiting
         {
-            get { return !isDone; }
+            get { return false; }
         }
 
         public string error
         {
-            get
-            {
-                delivered = true;
-                return fetchError;
-            }
+            get { return fetchError; }
         }
 
         public byte[] bytes
         {
-            get
-            {
-                delivered = true;
-                return data;
-            }
+            get { return data; }
         }
 
         public string text
@@ -130,8 +119,11 @@ namespace UnityEngine
 
         public AudioClip GetAudioClip()
         {
-            delivered = true;
             return new AudioClip { name = Path.GetFileNameWithoutExtension(url) };
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -63,11 +63,11 @@ namespace TelneDor.Services.Promotion {
 			// are found.
 			if(PromotionGameManager.instance && PromotionGameManager.instance.CommonPromotionGameInfoList.Count>0){
 				UpdateMoreGameItems();
-			}else
+			}else if(PromotionGameManager.instance)
 			{
 				PromotionGameManager.instance.LocalLoadJsonData ();
 			}
-			if(LoadingOnces.Instance.screenWidth!=0){
+			if(LoadingOnces.Instance && LoadingOnces.Instance.screenWidth!=0){
 				UpdateMoreGameBgSize (LoadingOnces.Instance.screenWidth,LoadingOnces.Instance.screenHeight);
 			}
 		}

@@ -29,9 +29,10 @@ namespace TelneDor.Services.Promotion
             }
         }
 
-        [SerializeField] private string serverUrl = "http://promotion.example/api/v1.0/promotionconfig";
+        [SerializeField] private string serverUrl = "https://promotion.example/api/v1.0/promotionconfig";
         [SerializeField] private PromotionContext _defaultContext;
         [SerializeField] private string configName;
+        [SerializeField] private string clientIdAndSecret;
 
         private const string FileName = "AqqBaMJfITdyW.txt";
         private const string rootElement = "CrossPromotion";
@@ -135,7 +136,7 @@ namespace TelneDor.Services.Promotion
 			{
                 if (Time.realtimeSinceStartup > _observes[i].TimeToUpdate)
                 {
-                    Texture2D t = Context[CurrentIndex].Texture;
+                    Texture2D t = Context != null && Context.Count > 0 ? Context[CurrentIndex].Texture : null;
                     if (t && _observes[i].CallBack != null && _observes[i].CallBack(t))
                     {
                         _observes[i].Index = CurrentIndex; // save the index so that it can be displayed in UI
@@ -150,7 +151,7 @@ namespace TelneDor.Services.Promotion
         IEnumerator SyncServer()
         {
             Dictionary<string, string> authDic = new Dictionary<string, string>();
-            string nameAndPWD = "YOUR_CLIENT_ID:YOUR_CLIENT_SECRET";
+            string nameAndPWD = clientIdAndSecret;
             authDic.Add("Authorization", "Basic " + System.Convert.ToBase64String(Encoding.UTF8.GetBytes(nameAndPWD)));
             authDic.Add("HttpMethod", "POST");
 
@@ -158,7 +159,7 @@ namespace TelneDor.Services.Promotion
 
             PromotionReqParams reqParam = new PromotionReqParams();
             reqParam.bundleid = Application.identifier;
-            reqParam.configname = "测试config1";
+            reqParam.configname = configName;
             reqParam.platform = "android";
             reqParam.version = _version;
 
@@ -229,7 +230,10 @@ namespace TelneDor.Services.Promotion
         public static void UnRegister(GameObject go)
         {
             int i = _observes.FindIndex(p => p.RegisteredObject == go);
-            _observes.RemoveAt(i);
+            if (i >= 0)
+            {
+                _observes.RemoveAt(i);
+            }
         }
 
         private PromotionContext _customContext;
@@ -365,11 +369,11 @@ namespace TelneDor.Services.Promotion
             bool isLoadFromLocalData = false;
             string targetUrl = url;
 
-            string _suffix = url.Split('.')[url.Split('.').Length - 1];
+            string _suffix = url == null ? string.Empty : Path.GetExtension(url.Split('?', '#')[0]).TrimStart('.');
             string _name = "{0}." + _suffix;
 
             string cacheDir = Path.Combine(cachePath, _suffix);
-            string cacheFile = Path.Combine(cacheDir, string.Format(_name, ads.name));
+            string cacheFile = Path.Combine(cacheDir, string.Format(_name, isIcon ? ads.name : ads.name + "_promotion"));
             bool isCacheable = IsWithinCache(cacheDir) && IsWithinCache(cacheFile);
 
             if (!isVersionChanged && (ads.name != null && isCacheable && File.Exists(cacheFile)))
@@ -441,6 +445,11 @@ namespace TelneDor.Services.Promotion
                     _needLoadPromotionTextureList.Remove(ads);
                     LoadPromotionInGameFromHttp();
                 }
+            }
+
+            if (www != null)
+            {
+                www.Dispose();
             }
         }
 
