@@ -1109,8 +1109,8 @@ public class PlayFabManager : MonoBehaviour
 
         isVersionChanged = oldVersion < downLoadVersion;
 
-        // 获取图片后缀， 从后向前
-        string _suffix = url.Split('.')[url.Split('.').Length - 1];
+        // 获取图片后缀， 取 url 路径的扩展名
+        string _suffix = System.IO.Path.GetExtension(url.Split('?', '#')[0]).TrimStart('.');
 
         string _name = "{0}." + _suffix;
 
