@@ -169,8 +169,8 @@ public class AudioManager : MonoBehaviour
     //设置音乐和音效的音量
     public void SetMusicAndSoundVolume()
     {
-        isMusicMute = isSoundVolumeOn;
-        isSoundMute = isSoundVolumeOn;
+        isMusicMute = !isMusicVolumeOn;
+        isSoundMute = !isSoundVolumeOn;
     }
 
     public void ReduceVolume()

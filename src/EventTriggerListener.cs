@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// Relays Unity pointer callbacks to delegates that can be assigned later. Each callback passes
 /// this GameObject and the pos value it holds at the moment of the event.
 /// </summary>
-public class EventTriggerListener : MonoBehaviour,IPointerClickHandler,IPointerEnterHandler,IPointerDownHandler,IPointerUpHandler
+public class EventTriggerListener : MonoBehaviour,IPointerClickHandler,IPointerEnterHandler,IPointerDownHandler,IPointerUpHandler,IPointerExitHandler
 {
     public delegate void DelegateClick(GameObject go,int pos);
     public delegate void DelegateOnPointerEnter(GameObject go,int pos);

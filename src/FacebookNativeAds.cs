@@ -73,6 +73,8 @@ public class FacebookNativeAds : MonoBehaviour
         nativeAd.NativeAdDidFailWithError = delegate(string error)
         {
             Log("Native ad failed to load with error: " + error);
+            // The failed ad is released, so a later CheckIsLoadAD loads a new one.
+            Dispose(true);
         };
 
         nativeAd.NativeAdWillLogImpression = delegate()

@@ -53,6 +53,10 @@ public class GameController : MonoBehaviour, EventListener
     public void Awake()
     {
         instance = this;
+        if (!audioSource)
+        {
+            audioSource = GetComponent<AudioSource>();
+        }
         enemiesObjects = ResourceManager.GetInstance().GetEnemyObjects();
 
         ChangeSkyBox();
@@ -110,10 +114,6 @@ public class GameController : MonoBehaviour, EventListener
             m_Player = GameObject.FindGameObjectWithTag("Player").GetComponent<vp_PlayerEventHandler>();
         }
 
-        if (!audioSource)
-        {
-            audioSource = GetComponent<AudioSource>();
-        }
         if (enemiesObjects.Length == 0)
         {
             Debug.LogError("Dont have Emeny object to spwan!");

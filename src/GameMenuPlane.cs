@@ -174,6 +174,7 @@ public class GameMenuPlane : UIBaseWindow
     protected LTDescr tipsHandle = null;
     public void OnEnable()
     {
+        Instance = this;
     }
 
 	public void Update ()

@@ -35,7 +35,7 @@ public class GamePlayData {
             ArchiveData.GetInstance().SetLocalSavedVersion(localSavedVersion);
         }
 
-        int savedVersion = PlayFabManager.instance.playfabDataSavedVersion;
+        int savedVersion = PlayFabManager.instance != null ? PlayFabManager.instance.playfabDataSavedVersion : 0;
 
 
         string weapon = PlayerPrefs.GetString("weapon");

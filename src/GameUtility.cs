@@ -46,12 +46,12 @@ public class GameUtility : MonoBehaviour {
          StartCoroutine(DelayTimeCoroutine<T>(time, callBack, arg1));
     }
     /// <summary>
-    /// Stopping by name only affects coroutines started by name; the ones above are started from
-    /// IEnumerator instances, so this call does not cancel them.
+    /// The delays are started from IEnumerator instances, which cannot be stopped by name, so every
+    /// coroutine of this helper is stopped.
     /// </summary>
     public void stopAllDelayTime()
     {
-        StopCoroutine("DelayTimeCoroutine");
+        StopAllCoroutines();
     }
     public void DelayTimeChangeSkin(float time, Action callBack)
     {

@@ -61,7 +61,7 @@ public class Gradient : BaseMeshEffect
         for (int i = start; i < end; i++)
         {
             UIVertex uiVertex = vertexList[i];
-            uiVertex.color = Color32.Lerp(bottomColor, topColor, (uiVertex.position.y - bottomY) / uiElementHeight);
+            uiVertex.color = Color32.Lerp(bottomColor, topColor, uiElementHeight > 0f ? (uiVertex.position.y - bottomY) / uiElementHeight : 0f);
             vertexList[i] = uiVertex;
         }
     }

@@ -367,12 +367,15 @@ public class LeaderBoard : UIBaseWindow
     }
 
     /// <summary>
-    /// Makes the own-rank row visible before the data check, so with no own-rank info it shows
-    /// whatever text it last held.
+    /// Makes the own-rank row visible before the data check; with no own-rank info it shows only
+    /// the name, with no rank, count or flag.
     /// </summary>
     void ShowSelfRank(LeaderBoardType type)
     {
         _selfRankItem.gameObject.SetActive(true);
+        _rankNumTxt.text = string.Empty;
+        _rankItemCountTxt.text = string.Empty;
+        _selfCountryImg.enabled = false;
         switch (type)
         {
             case LeaderBoardType.Null:

@@ -67,7 +67,7 @@ public class LeaderBoardItem : MonoBehaviour
     /// </summary>
     void OnPlayerHeadLoadSuccess(string playfabId,int index)
     {
-        if (_playFabPlayerInfo.playFabId == playfabId)
+        if (_playFabPlayerInfo != null && _playFabPlayerInfo.playFabId == playfabId)
         {
             _headImg.sprite = ResourceManager.GetInstance().GetHeadSprite(index);
         }

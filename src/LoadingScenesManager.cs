@@ -38,9 +38,12 @@ public class LoadingScenesManager
     {
         newao = SceneManager.LoadSceneAsync("Game");
         // The scene is held back from activation. Unity keeps such a load at 0.9 progress without
-        // finishing, so yielding on it waits until the later activation.
+        // finishing, so the wait ends at 0.9 and then lets the scene activate.
         newao.allowSceneActivation = false;
-        yield return newao;
+        while (newao.progress < 0.9f)
+        {
+            yield return null;
+        }
         newao.allowSceneActivation = true;
     }
 

@@ -18,7 +18,10 @@ public class MapLevelToggle : MonoBehaviour
     {
         set
         {
-            GameConst.GetInstance().currentMapLevel = _mapLevelIndex;
+            if (value)
+            {
+                GameConst.GetInstance().currentMapLevel = _mapLevelIndex;
+            }
             _mapToggle.isOn = value;
         }
     }

@@ -866,6 +866,7 @@ public class PlayFabManager : MonoBehaviour
 
             }
         }
+        www.Dispose();
     }
 
 
@@ -1169,6 +1170,7 @@ public class PlayFabManager : MonoBehaviour
         {
             Debug.LogError(www.error);
         }
+        www.Dispose();
     }
 
     #endregion

@@ -331,8 +331,9 @@ public class ShopPlane : UIBaseWindow
         {
             currentIndex = 0;
         }
-        // Stepping forward from 0 skips 1 and lands on 2. Past the last index it wraps to 0.
-        currentIndex = currentIndex == 1 ? 2 : currentIndex;
+        // Stepping forward from 0 skips 1 and lands on 2, or on 0 when the list has only two
+        // items. Past the last index it wraps to 0.
+        currentIndex = currentIndex == 1 ? 2 % _weaponItemsList.Count : currentIndex;
 
         UpdateItemDisplay();
     }

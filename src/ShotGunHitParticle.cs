@@ -19,8 +19,12 @@ public class ShotGunHitParticle : MonoBehaviour
         // Child 0 stays the template because clones are appended after it.
         _targetCreateObj = transform.GetChild(0).transform;
 
-        // Each enable adds bulletNum more clones, so a reused object keeps the earlier ones as
-        // well.
+        // Each enable replaces the clones of the last one, so a reused object holds bulletNum.
+        foreach (Transform old in _bulletHitParticleList)
+        {
+            Destroy(old.gameObject);
+        }
+        _bulletHitParticleList.Clear();
         for (int i = 0; i < bulletNum; i++)
         {
             // Offsets lie within ±0.4 of the centre and scales between 1 and 1.5.

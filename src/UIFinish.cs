@@ -376,8 +376,9 @@ public class UIFinish : MonoBehaviour
             int normal = Mathf.CeilToInt((float)diff / (float)time);
             while (from != to)
             {
-                // Abs lets the count run downward too. Equal values skip the loop.
-                if (Mathf.Abs(to - from) >= Mathf.Abs(normal))
+                // Abs lets the count run downward too. Equal values skip the loop. A step rounded
+                // to 0, on a drop of less than time, snaps to the target.
+                if (normal != 0 && Mathf.Abs(to - from) >= Mathf.Abs(normal))
                 {
                     from += normal;
                 }

@@ -185,6 +185,7 @@ public class UIMainController : MonoBehaviour {
         uiRootFrontMain.Clear();
         uiRootBack.Clear();
         httpWindowStack.Clear();
+        uiRootHelp.Clear();
     }
 
     /// <summary>

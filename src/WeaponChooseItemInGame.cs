@@ -108,7 +108,7 @@ public class WeaponChooseItemInGame : MonoBehaviour {
             _currentItem.owned = true;
             WeaponManager.Instance.Save2File(false);
             InitInfo(_currentItem);
-            OnClickEquipBuy();
+            OnClickEquipBuy(true);
         }
     }
     // Update is called once per frame

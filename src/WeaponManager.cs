@@ -16,12 +16,15 @@ public class WeaponManager : MonoBehaviour
 
     public void Awake()
     {
-        // Only the first instance is kept across scenes. Later ones stay alive but never replace
-        // Instance.
+        // Only the first instance is kept across scenes. Later ones are destroyed.
         if (Instance == null)
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 

@@ -20,6 +20,22 @@ public class AdsAndPurchaseTests : GameTest
     }
 
     [Fact]
+    public void NativeAdLoadsAgainAfterAFailedLoad()
+    {
+        Boot();
+        FacebookNativeAds ads = FacebookNativeAds.instance;
+
+        ads.CheckIsLoadAD();
+        AudienceNetwork.NativeAd failed = ads.nativeAd;
+        failed.NativeAdDidFailWithError("No fill");
+        ads.CheckIsLoadAD();
+        Wait(0.1f);
+
+        Assert.NotSame(failed, ads.nativeAd);
+        Assert.True(ads.nativeAd.IsValid());
+    }
+
+    [Fact]
     public void StoreAnswersUnpaidUnlessTheTestPays()
     {
         Boot();

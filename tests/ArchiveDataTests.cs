@@ -24,4 +24,15 @@ public class ArchiveDataTests : GameTest
 
         Assert.False(Data.GetSoundIsOn());
     }
+
+    [Fact]
+    public void SpendingBeforePlayFabIsUpStoresTheMoneyWithoutUpload()
+    {
+        PlayFabManager.instance = null;
+
+        Data.UseMoney(-10);
+
+        Assert.Equal(10, Data.GetPlayerMoney());
+        Assert.Contains("Cannot Upload Data", Log);
+    }
 }

@@ -107,4 +107,33 @@ public class InGameTests : MatchTest
         Assert.Equal("Start", SceneManager.GetActiveScene().name);
         Assert.Contains("ironSource: interstitial plays", Log);
     }
+
+    [Fact]
+    public void ReusedShotgunHitKeepsOneSetOfParticles()
+    {
+        GameObject hit = new GameObject("ShotGunHit");
+        new GameObject("Particle").transform.parent = hit.transform;
+        hit.AddComponent<ShotGunHitParticle>();
+
+        hit.SetActive(false);
+        hit.SetActive(true);
+        EngineLoop.Step(Frame);
+
+        Assert.Equal(1 + 5, hit.transform.childCount);
+    }
+
+    [Fact]
+    public void AControllerWithNoSourceAssignedTakesItsOwnAtTheSoundSetting()
+    {
+        ArchiveData.GetInstance().SetSoundIsOn(false);
+        Boot();
+        GameObject go = new GameObject("GameController");
+        go.SetActive(false);
+        AudioSource source = go.AddComponent<AudioSource>();
+        go.AddComponent<GameController>();
+
+        go.SetActive(true);
+
+        Assert.Equal(0f, source.volume);
+    }
 }

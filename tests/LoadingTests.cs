@@ -25,4 +25,15 @@ public class LoadingTests : WindowTest
         Assert.False(IronSource.Agent.bannerVisible);
         Assert.DoesNotContain("Exception", Log);
     }
+
+    [Fact]
+    public void HeldGameSceneLoadActivates()
+    {
+        Boot();
+
+        GameUtility.GetInstance().StartCoroutine(LoadingScenesManager.GetInstance.LoadScene());
+        Wait(0.2f);
+
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+    }
 }

@@ -23,4 +23,17 @@ public class LobbyTests : WindowTest
         Click("Top/ButtonRate");
         Assert.Contains("OpenURL " + GameConfig.RateGameAndroidUrl, Log);
     }
+
+    [Fact]
+    public void StoppedDelaysNeverCallBack()
+    {
+        GameUtility utility = new GameObject("GameUtility").AddComponent<GameUtility>();
+        bool called = false;
+
+        utility.DelayTime(0.1f, () => called = true);
+        utility.stopAllDelayTime();
+        Wait(0.2f);
+
+        Assert.False(called);
+    }
 }

@@ -82,6 +82,19 @@ public class ResultScreenTests : MatchTest
     }
 
     [Fact]
+    public void ARewardSetALittleLowerIsShown()
+    {
+        StartMatch();
+        Win();
+        Wait(1f);
+
+        GameObject.Find("UIFinish").GetComponent<UIFinish>().SetReward(580);
+        Wait(0.1f);
+
+        Assert.Equal("580", TextOf("UIFinish/Text_Reward"));
+    }
+
+    [Fact]
     public void TryWeaponVideoGivesTheTrialAndAGrenadeAddsFive()
     {
         PlayerPrefs.SetString("weapon", "11011111");

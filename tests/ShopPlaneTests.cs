@@ -69,6 +69,19 @@ public class ShopPlaneTests : WindowTest
     }
 
     [Fact]
+    public void NextWithTwoWeaponsStaysOnTheFirst()
+    {
+        Boot();
+        WeaponManager.Instance.weapons.RemoveRange(2, WeaponManager.Instance.weapons.Count - 2);
+        Click("AssetCoin/Button_Add");
+
+        Click("Button_Next");
+
+        Assert.Equal("Avenger", TextOf("Text_GunName"));
+        Assert.DoesNotContain("Exception", Log);
+    }
+
+    [Fact]
     public void AnExactBalanceIsEnough()
     {
         OpenShop(500);

@@ -55,4 +55,22 @@ public class WeaponManagerTests : GameTest
         Assert.Equal("11000", manager.WeaponString());
         Assert.Equal("110000", PlayerPrefs.GetString("weapon"));
     }
+
+    [Fact]
+    public void ASecondManagerDoesNotOverwriteTheFirstsLaterSave()
+    {
+        PlayerPrefs.SetString("weapon", "1100");
+        WeaponManager first = Manager(4);
+        first.gameObject.SetActive(true);
+        EngineLoop.Step(Frame);
+        Manager(4).gameObject.SetActive(true);
+        EngineLoop.Step(Frame);
+
+        first.weapons[3].owned = true;
+        first.Save2File();
+        Application.Quit();
+        EngineLoop.Step(Frame);
+
+        Assert.Equal("1101", PlayerPrefs.GetString("weapon"));
+    }
 }

@@ -581,6 +581,11 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c == routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Coroutines.Stop(this, c => true);
+        }
+
         public void Invoke(string methodName, float time)
         {
             EngineLoop.AddInvoke(this, methodName, time, -1f);

@@ -29,6 +29,11 @@ namespace UnityEngine.EventSystems
         void OnPointerEnter(PointerEventData eventData);
     }
 
+    public interface IPointerExitHandler : IEventSystemHandler
+    {
+        void OnPointerExit(PointerEventData eventData);
+    }
+
     public interface IDragHandler : IEventSystemHandler
     {
         void OnDrag(PointerEventData eventData);
