@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 /// <summary>
-/// Ranking window with two boards, headshot (global) and kill (own country), plus the local
+/// Ranking window with two boards, headshot and kill, both global, plus the local
 /// player's own rank row and a spinner shown while a download is pending.
 /// </summary>
 public class LeaderBoard : UIBaseWindow
@@ -174,7 +174,7 @@ public class LeaderBoard : UIBaseWindow
         else if (_currentLeaderBoardType == LeaderBoardType.Kill)
         {
             isUpdatingKill = false;
-            UpdateSelfCountryLeaderBoard();
+            UpdateKillLeaderBoard();
         }
     }
 
@@ -210,7 +210,7 @@ public class LeaderBoard : UIBaseWindow
     }
 
     /// <summary>
-    /// Kill tab mirrors the headshot tab but uses the own-country board.
+    /// Kill tab mirrors the headshot tab but uses the kill board.
     /// </summary>
     void OnClickKillBtn()
     {
@@ -226,13 +226,13 @@ public class LeaderBoard : UIBaseWindow
         }
         if (PlayFabManager.instance != null && PlayFabManager.instance.isNeedDownLoadGlobaKillLeaderboard)
         {
-            PlayFabManager.instance.DownloadSelfCountryLeaderBoard();
+            PlayFabManager.instance.DownloadGlobalKillLeaderBoard();
             _downLoadLeaderBoardTips.gameObject.SetActive(true);
             ShowLoadingAnimation();
         }
         else
         {
-            UpdateSelfCountryLeaderBoard();
+            UpdateKillLeaderBoard();
         }
     }
 
@@ -278,13 +278,13 @@ public class LeaderBoard : UIBaseWindow
         UpdateLeaderBoardType(isNull);
     }
 
-    void UpdateSelfCountryLeaderBoard()
+    void UpdateKillLeaderBoard()
     {
         ShowSelfRank(LeaderBoardType.Kill);
-        bool isNull = (PlayFabManager.instance == null || PlayFabManager.instance.GetSelfCountryLeaderBoardInfoList().Count < 1);
+        bool isNull = (PlayFabManager.instance == null || PlayFabManager.instance.GetKillLeadboardInfoList().Count < 1);
         if (!isNull)
         {
-            _leaderBoardInfoList = PlayFabManager.instance.GetSelfCountryLeaderBoardInfoList();
+            _leaderBoardInfoList = PlayFabManager.instance.GetKillLeadboardInfoList();
         }
         UpdateLeaderBoardType(isNull);
     }

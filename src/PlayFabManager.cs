@@ -430,7 +430,7 @@ public class PlayFabManager : MonoBehaviour
     /// 获取 玩家击杀 世界 排行榜数据
     /// </summary>
     /// <returns></returns>
-    public List<PlayFabPlayerInfo> GetSelfCountryLeaderBoardInfoList()
+    public List<PlayFabPlayerInfo> GetKillLeadboardInfoList()
     {
         List<PlayFabPlayerInfo> infos = new List<PlayFabPlayerInfo>(_globalKillLeaderBoardInfos.Values);
 
@@ -495,7 +495,7 @@ public class PlayFabManager : MonoBehaviour
     /// <summary>
     /// 下载 击杀 排行榜
     /// </summary>
-    public void DownloadSelfCountryLeaderBoard()
+    public void DownloadGlobalKillLeaderBoard()
     {
         isDownLoadingGlobalKillLeaderBoard = true;
         GetLeaderboard(_globardKillLeaderBoardName);

@@ -93,7 +93,7 @@ public class PlayFabTests : GameTest
 
         PlayFabManager.instance.UpdateCurrentGameLeaderboard(700, false);
         Wait(0.1f);
-        PlayFabManager.instance.DownloadSelfCountryLeaderBoard();
+        PlayFabManager.instance.DownloadGlobalKillLeaderBoard();
         Wait(0.1f);
 
         Assert.Equal(700, ArchiveData.GetInstance().GetKillNum());
