@@ -226,7 +226,7 @@ public class AdIronSourcesManager : MonoBehaviour
 
 
 		IronSourceEvents.onInterstitialAdShowSucceededEvent += delegate {
-			var isInterstitialReady = IsInterstitialReady ();
+			IsInterstitialReady ();
 
 			// The callback can run from show-succeeded, show-failed or closed. Whichever fires
 			// first clears it, so it runs at most once per show.
@@ -241,7 +241,7 @@ public class AdIronSourcesManager : MonoBehaviour
 
 		IronSourceEvents.onInterstitialAdShowFailedEvent += delegate(IronSourceError errorMessage) {
 
-			var isInterstitialReady = IsInterstitialReady ();
+			IsInterstitialReady ();
 
 			if (InterstitialCallBack != null) {
 				InterstitialCallBack ();
@@ -260,7 +260,7 @@ public class AdIronSourcesManager : MonoBehaviour
 		};
 
 		IronSourceEvents.onInterstitialAdClosedEvent += delegate {
-			var isInterstitialReady = IsInterstitialReady ();
+			IsInterstitialReady ();
 
 			if (InterstitialCallBack != null) {
 				InterstitialCallBack ();
@@ -391,7 +391,6 @@ public class AdIronSourcesManager : MonoBehaviour
 		IronSourceEvents.onRewardedVideoAdRewardedEvent += delegate(IronSourcePlacement ironSourcePlacement){
 
 
-			var isVideoLoaded = IsRewardVideoLoaded ();
 
 			// Only the rewarded event passes true and only show-failed passes false. Both clear
 			// the callback, so it runs once.
@@ -407,7 +406,6 @@ public class AdIronSourcesManager : MonoBehaviour
 
 		IronSourceEvents.onRewardedVideoAdShowFailedEvent += delegate(IronSourceError errorMessage){
 
-			var isVideoLoaded = IsRewardVideoLoaded ();
 
 			if (rewardVideoCallBack != null) {
 				rewardVideoCallBack (false);

@@ -129,8 +129,7 @@ public class FacebookNativeAds : MonoBehaviour
 
     public bool IsLoaded()
     {
-        bool isLoaded = false;
-        return isLoaded;
+        return false;
     }
 
     public void CheckIsLoadAD()

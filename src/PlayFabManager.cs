@@ -359,7 +359,7 @@ public class PlayFabManager : MonoBehaviour
 
                 UpdateDisplayName(defaultName, true);
 
-                int randomIndex = GetHeadIconIndex(true);
+                GetHeadIconIndex(true);
             }
         }
 
@@ -421,10 +421,7 @@ public class PlayFabManager : MonoBehaviour
     /// <returns></returns>
     public List<PlayFabPlayerInfo> GetHeadShotLeadboardInfoList()
     {
-        List<PlayFabPlayerInfo> infos = new List<PlayFabPlayerInfo>(_globalHeadShotLeaderBoardInfos.Values);
-
-
-        return infos;
+        return new List<PlayFabPlayerInfo>(_globalHeadShotLeaderBoardInfos.Values);
     }
     /// <summary>
     /// 获取 玩家击杀 世界 排行榜数据
@@ -432,9 +429,7 @@ public class PlayFabManager : MonoBehaviour
     /// <returns></returns>
     public List<PlayFabPlayerInfo> GetKillLeadboardInfoList()
     {
-        List<PlayFabPlayerInfo> infos = new List<PlayFabPlayerInfo>(_globalKillLeaderBoardInfos.Values);
-
-        return infos;
+        return new List<PlayFabPlayerInfo>(_globalKillLeaderBoardInfos.Values);
     }
 
     /// <summary>
@@ -1040,9 +1035,7 @@ public class PlayFabManager : MonoBehaviour
         PlayFab.Json.JsonObject jsonObject = (PlayFabSimpleJson.DeserializeObject<PlayFab.Json.JsonObject>(message));
 
 
-        int showinterval = int.Parse(jsonObject["ShowInterval"].ToString());
-
-        showInterval = showinterval;
+        showInterval = int.Parse(jsonObject["ShowInterval"].ToString());
 
         int isStartRecommented =  int.Parse(jsonObject["IsStartRecommented"].ToString());
         Debug.Log("Load Data   " + isStartRecommented);
@@ -1239,13 +1232,11 @@ public class PlayFabManager : MonoBehaviour
             string gameTextureName = jsonItem["GameTextureName"].ToString();
             string gamePackageId = jsonItem["GamePackageId"].ToString();
 
-            int showWeight =  weight;
-
             CommonPromotionGameInfo cpf = new CommonPromotionGameInfo();
             cpf.textureName = gameTextureName;
             cpf.commonGamePackageId = gamePackageId;
             cpf.gameName = gameName;
-            cpf.showWeight = showWeight;
+            cpf.showWeight = weight;
 
             if (!commonPromotionGameDic.ContainsKey(cpf.commonGamePackageId))
             {
@@ -1269,9 +1260,7 @@ public class PlayFabManager : MonoBehaviour
 
 
 
-        int showinterval = int.Parse(jsonObject["ShowInterval"].ToString());
-
-        showInterval = showinterval;
+        showInterval = int.Parse(jsonObject["ShowInterval"].ToString());
 
         int isStartRecommented =  int.Parse(jsonObject["IsStartRecommented"].ToString());
         Debug.Log("Load Data   " + isStartRecommented);
