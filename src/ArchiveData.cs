@@ -73,11 +73,11 @@ public class ArchiveData {
     /// </summary>
     public void UseMoney( int moneyUse ) {
         UnityEngine.Debug.Log( "MoneyChanged" );
-        int oldMoney = GetPlayerMoney();
-        int temp = oldMoney;
-        oldMoney -= moneyUse;
-        SetPlayerMoney( oldMoney );
-        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<int>( EventStringEnum.OnMoneyNumChanged, temp );
+        int money = GetPlayerMoney();
+        int oldMoney = money;
+        money -= moneyUse;
+        SetPlayerMoney( money );
+        EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent<int>( EventStringEnum.OnMoneyNumChanged, oldMoney );
         GamePlayData.SaveCloudData();
     }
     #endregion

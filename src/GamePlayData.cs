@@ -13,7 +13,7 @@ public class GamePlayData {
     static string weapon = "Weapon";
     static string money = "PlayerMoney";
     static string mapLevel = "PlayerMapLevel";
-    static string mapIsLocked = "MapIsUnlocked";
+    static string mapIsUnlocked = "MapIsUnlocked";
     static string headshotNum = "HeadshotNum";
     static string killNum = "KillNum";
     static string headIndex = "HeadIndex";
@@ -34,8 +34,6 @@ public class GamePlayData {
             localSavedVersion += 1;
             ArchiveData.GetInstance().SetLocalSavedVersion(localSavedVersion);
         }
-
-        int savedVersion = PlayFabManager.instance != null ? PlayFabManager.instance.playfabDataSavedVersion : 0;
 
 
         string weapon = PlayerPrefs.GetString("weapon");
@@ -134,17 +132,17 @@ public class GamePlayData {
                         }
 
                         //Deal with the mapIsUnlocked
-                        string mapIsLockeds = jsonResult[mapIsLocked].ToString();
-                        Debug.Log(mapIsLockeds + "  maplocks");
-                        string[] mapIsUnlockedArray = mapIsLockeds.Split(',');
-                        int startIndex1 = 1;
-                        foreach (string mapIsUnlockedLength in mapIsUnlockedArray)
+                        string mapIsUnlockeds = jsonResult[mapIsUnlocked].ToString();
+                        Debug.Log(mapIsUnlockeds + "  maplocks");
+                        string[] mapIsUnlockedArray = mapIsUnlockeds.Split(',');
+                        int unlockStartIndex = 1;
+                        foreach (string mapIsUnlockedUnit in mapIsUnlockedArray)
                         {
                             int mapIsUnLockedVal = 0;
-                            if (int.TryParse(mapIsUnlockedLength, out mapIsUnLockedVal))
+                            if (int.TryParse(mapIsUnlockedUnit, out mapIsUnLockedVal))
                             {
-                                ArchiveData.GetInstance().SetIsUnLockedNum("ChooseMapBtn" + startIndex1, mapIsUnLockedVal);
-                                startIndex1++;
+                                ArchiveData.GetInstance().SetIsUnLockedNum("ChooseMapBtn" + unlockStartIndex, mapIsUnLockedVal);
+                                unlockStartIndex++;
                             }
                         }
 
