@@ -60,8 +60,7 @@ public class PromotionGameManager : MonoBehaviour {
 	private string CachePath {
 		get
 		{
-			string path = Application.persistentDataPath + "/Cache";
-			return path;
+			return Application.persistentDataPath + "/Cache";
 		}
 	}
 		
@@ -103,7 +102,7 @@ public class PromotionGameManager : MonoBehaviour {
 
 		bool isHaveLocalTxt = false;
 
-		string timedfilePath = Path.Combine(targetFilePath,promotionTxtName);
+		string jsonFilePath = Path.Combine(targetFilePath,promotionTxtName);
 
 		// The pending download queue is rebuilt from this load, so earlier entries are dropped.
 		if (!isHighlyPromotion) {
@@ -133,8 +132,8 @@ public class PromotionGameManager : MonoBehaviour {
 			localJsonTxtMessage = textAsset.text;
 
 			Byte[] buffer = Encoding.UTF8.GetBytes(localJsonTxtMessage.ToCharArray());
-			Debug.Log (timedfilePath);
-			File.WriteAllBytes(timedfilePath, buffer);
+			Debug.Log (jsonFilePath);
+			File.WriteAllBytes(jsonFilePath, buffer);
 		} else{
 			string url = "file:///"+targetFilePath + "/"+promotionTxtName;
 			Debug.Log("Already Had");
@@ -240,19 +239,19 @@ public class PromotionGameManager : MonoBehaviour {
 					needUpdateHighlyPromotionInfo.Add (highlyInfo);
 				}
 			}else{
-				CommonPromotionGameInfo commonFlag = new CommonPromotionGameInfo ();
+				CommonPromotionGameInfo commonInfo = new CommonPromotionGameInfo ();
 
-				commonFlag.textureName = textureName;
-				commonFlag.commonGamePackageId = packageId;
-				commonFlag.gameName = gameName;
-				commonFlag.showWeight = initShowWeight;
+				commonInfo.textureName = textureName;
+				commonInfo.commonGamePackageId = packageId;
+				commonInfo.gameName = gameName;
+				commonInfo.showWeight = initShowWeight;
 
 
 				int localIndex = LocalTextureIndex(_commonLocalTexture2d,textureName);
 				if (localIndex > -1) {
 					Texture2D texture2D =_commonLocalTexture2d[localIndex];
-					commonFlag.commonGameIconTexture = texture2D;
-					_commonPromotionGameList.Add (commonFlag);
+					commonInfo.commonGameIconTexture = texture2D;
+					_commonPromotionGameList.Add (commonInfo);
 
 					Debug.Log ("local common Textrue download success");
 					EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Common_Recommented_Icon_Chanegd");
@@ -271,8 +270,8 @@ public class PromotionGameManager : MonoBehaviour {
 						Texture2D texture2D = new Texture2D(w.texture.width,w.texture.height,TextureFormat.RGB24,false);
 						w.LoadImageIntoTexture(texture2D);
 
-						commonFlag.commonGameIconTexture = texture2D;
-						_commonPromotionGameList.Add (commonFlag);
+						commonInfo.commonGameIconTexture = texture2D;
+						_commonPromotionGameList.Add (commonInfo);
 
 						Debug.Log ("out local common Textrue download success");
 						EventDispatcher.GetInstance().GetEventManagerInstance.TriggerEvent("On_Common_Recommented_Icon_Chanegd");
@@ -284,7 +283,7 @@ public class PromotionGameManager : MonoBehaviour {
 				else{
 					Debug.Log("Image Not Load");
 					// Entries without any icon are not listed until their download completes.
-					needUpdateCommonPromotionInfo.Add(commonFlag);
+					needUpdateCommonPromotionInfo.Add(commonInfo);
 				}
 				i++;
 			}
@@ -325,7 +324,7 @@ public class PromotionGameManager : MonoBehaviour {
 		string fileName = isHighlyPromotion ? _highlyJsonTxtName : _commonJsonTxtName;
 
 		targetFilePath = CachePath + "/JsonData";
-		string timedfilePath = Path.Combine(targetFilePath,fileName);
+		string jsonFilePath = Path.Combine(targetFilePath,fileName);
 
 		if(!Directory.Exists(targetFilePath)){
 			Debug.Log (targetFilePath);
@@ -333,7 +332,7 @@ public class PromotionGameManager : MonoBehaviour {
 		}
 
 		Byte[] buffer = Encoding.UTF8.GetBytes(contentMessage.ToCharArray());
-		File.WriteAllBytes(timedfilePath, buffer);
+		File.WriteAllBytes(jsonFilePath, buffer);
 
 		StartCoroutine(DelayTimeCallBack (0.2f,()=>{
 			if(isHighlyPromotion){
@@ -438,10 +437,10 @@ public class PromotionGameManager : MonoBehaviour {
 			return null;
 		}
 
-		CommonPromotionGameInfo ami = _commonList [adsIconIndex];
+		CommonPromotionGameInfo gameInfo = _commonList [adsIconIndex];
 		adsIconIndex++;
 		EventDispatcher.GetInstance ().GetEventManagerInstance.TriggerEvent<bool> ("ON_Promotion_Ads_On",true);
-		return ami;
+		return gameInfo;
 	}
 
 	/// <summary>
@@ -470,7 +469,6 @@ public class PromotionGameManager : MonoBehaviour {
 	/// <param name="savedTextureName">Saved texture name.</param>
 	/// <param name="type">Type.</param>
 	public IEnumerator DowloadImageFromUrl(string URL, string savedTextureName, PromotionType type) {
-		PromotionType promotionType = type;
 		// Icons are cached under Texture/Common or Texture/Highly, the folders the loader checks
 		// before downloading.
 		string saveFilePath = CachePath + "/Texture/" + (type == PromotionType.Common ? "Common" : "Highly");
@@ -485,17 +483,15 @@ public class PromotionGameManager : MonoBehaviour {
 			texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
 			www.LoadImageIntoTexture(texture);
 
-			string s = savedTextureName;
-			Debug.Log(s);
+			Debug.Log(savedTextureName);
 
-			string str = s.Split('.')[s.Split('.').Length - 1];
-			string progressValue = "{0}." + str;
-			if (!Directory.Exists(Path.Combine(saveFilePath, str)))
+			string suffix = savedTextureName.Split('.')[savedTextureName.Split('.').Length - 1];
+			if (!Directory.Exists(Path.Combine(saveFilePath, suffix)))
 				Directory.CreateDirectory(saveFilePath);
 
 			try
 			{
-				File.WriteAllBytes(Path.Combine(saveFilePath, s), www.bytes);
+				File.WriteAllBytes(Path.Combine(saveFilePath, savedTextureName), www.bytes);
 			}
 			catch (Exception e)
 			{
@@ -503,7 +499,7 @@ public class PromotionGameManager : MonoBehaviour {
 				throw;
 			}
 
-			string loadPath = "file:///" + Path.Combine(saveFilePath, s);
+			string loadPath = "file:///" + Path.Combine(saveFilePath, savedTextureName);
 			Debug.Log(loadPath);
 		}else
 		{
