@@ -31,8 +31,8 @@ namespace LoadTextures.Cache
         {
             if (cache == null)
             {
-                var prefab = new GameObject("CacheManager");
-                cache = prefab.AddComponent<CacheManager>();
+                var go = new GameObject("CacheManager");
+                cache = go.AddComponent<CacheManager>();
             }
             return cache;
         }

@@ -12,7 +12,7 @@ namespace TelneDor.Services.Promotion {
 		private Button _installBtn;
 		private Text _gameNameTxt;
 
-		CommonPromotionGameInfo _ami;
+		CommonPromotionGameInfo _gameInfo;
 
 		/// <summary>
 		/// Child names must match the prefab exactly or Find returns null and the GetComponent call
@@ -26,25 +26,25 @@ namespace TelneDor.Services.Promotion {
 			_gameNameTxt = transform.Find("Text_GameName").GetComponent<Text>();
 			_installBtn.onClick.AddListener(()=>{
 				// After Clear the button does nothing until a new info is set.
-				if(_ami != null){
-					Application.OpenURL("market://details?id="+ _ami.commonGamePackageId);
+				if(_gameInfo != null){
+					Application.OpenURL("market://details?id="+ _gameInfo.commonGamePackageId);
 				}
 			});
 		}
 
 
-		public void UpdateMoreGameItem(CommonPromotionGameInfo ami) {
-			_ami = ami;
+		public void UpdateMoreGameItem(CommonPromotionGameInfo gameInfo) {
+			_gameInfo = gameInfo;
 			// Without a texture the icon keeps whatever sprite it showed before, which may belong
 			// to an earlier game.
-			if (ami.commonGameIconTexture != null) {
-				_iconImage.sprite = GameUtility.TextureToSprite (ami.commonGameIconTexture);
+			if (gameInfo.commonGameIconTexture != null) {
+				_iconImage.sprite = GameUtility.TextureToSprite (gameInfo.commonGameIconTexture);
 			}
-			_gameNameTxt.text = ami.gameName;
+			_gameNameTxt.text = gameInfo.gameName;
 		}
 
 		public void Clear() {
-			_ami = null;
+			_gameInfo = null;
 		}
 
 		void Update () {

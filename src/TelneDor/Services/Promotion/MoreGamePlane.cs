@@ -79,21 +79,21 @@ namespace TelneDor.Services.Promotion {
 
 		void UpdateMoreGameItems() {
 			_loadingTips.enabled = false;
-			List<CommonPromotionGameInfo> ami = PromotionGameManager.instance.GetMoreGameIconListWithOutSelf();
+			List<CommonPromotionGameInfo> gameInfos = PromotionGameManager.instance.GetMoreGameIconListWithOutSelf();
 			// Rows appear in ascending showWeight; for the common list this is the order in the
 			// JSON.
-			ami.Sort ((CommonPromotionGameInfo c1, CommonPromotionGameInfo c2) => {
+			gameInfos.Sort ((CommonPromotionGameInfo c1, CommonPromotionGameInfo c2) => {
 				return c1.showWeight.CompareTo (c2.showWeight);
 			});
 
 			// An empty list leaves the existing rows and the loading image as they are hidden.
-			if (ami.Count > 0){
+			if (gameInfos.Count > 0){
 				foreach (var item in _moreGameItemList) {
 					item.gameObject.SetActive (false);
 					item.Clear ();
 				}
 				
-				for (int i = 0; i < ami.Count; i++) {
+				for (int i = 0; i < gameInfos.Count; i++) {
 					// Only rows beyond the pool are created; existing ones are reused, and extra
 					// ones stay hidden.
 					if (i >= _moreGameItemList.Count) {
@@ -106,7 +106,7 @@ namespace TelneDor.Services.Promotion {
 						_moreGameItemList.Add (itemScript);
 					}
 					_moreGameItemList [i].gameObject.SetActive (true);
-					_moreGameItemList [i].UpdateMoreGameItem (ami [i]);
+					_moreGameItemList [i].UpdateMoreGameItem (gameInfos [i]);
 				}
 			}
 		}

@@ -151,8 +151,7 @@ namespace TelneDor.Services.Promotion
         IEnumerator SyncServer()
         {
             Dictionary<string, string> authDic = new Dictionary<string, string>();
-            string nameAndPWD = clientIdAndSecret;
-            authDic.Add("Authorization", "Basic " + System.Convert.ToBase64String(Encoding.UTF8.GetBytes(nameAndPWD)));
+            authDic.Add("Authorization", "Basic " + System.Convert.ToBase64String(Encoding.UTF8.GetBytes(clientIdAndSecret)));
             authDic.Add("HttpMethod", "POST");
 
             Dictionary<string, string> jsonDic = new Dictionary<string, string>();
