@@ -16,7 +16,6 @@ public class Setting : UIBaseWindow
 
     Button _moreGameBtn;
     Button _leaveGameBtn;
-    static System.Action tm;
 
     void Awake()
     {

@@ -32,7 +32,7 @@ public class ShotGunHitParticle : MonoBehaviour
             float offsetY = Random.Range(-offsetMaxPositionY, offsetMaxPositionY);
             float size = Random.Range(1f, 1.5f);
 
-            Transform t = Instantiate(_targetCreateObj) as Transform;
+            Transform t = Instantiate(_targetCreateObj);
             t.transform.parent = transform;
             t.gameObject.SetActive(true);
             t.transform.localScale = Vector3.one * size;

@@ -65,8 +65,8 @@ public class SimpleHUD : MonoBehaviour
         _img_HurtSelf.raycastTarget = false;
         // Fallback when no player was assigned. Update reads the player whenever the ammo or
         // health text is set.
-        if (!(bool)player) { player = FindObjectOfType<vp_PlayerEventHandler>(); }
-        if ((bool)lvText) { lvText.text = GameConst.GetInstance().currentMapLevel.ToString(); }
+        if (!player) { player = FindObjectOfType<vp_PlayerEventHandler>(); }
+        if (lvText) { lvText.text = GameConst.GetInstance().currentMapLevel.ToString(); }
     }
 
     /// <summary>
@@ -111,7 +111,7 @@ public class SimpleHUD : MonoBehaviour
             }
             _middleHurtTime -= Time.deltaTime;
         }
-        if ((bool)clipText)
+        if (clipText)
         {
             // Weapon index 0 means no weapon is held, so "0/0" is shown.
             if (player.CurrentWeaponIndex.Get() > 0)
@@ -123,17 +123,17 @@ public class SimpleHUD : MonoBehaviour
                 clipText.text = "0/0";
             }
         }
-        if ((bool)hpText)
+        if (hpText)
         {
             int hp = (int)player.Health.Get();
             // Negative health is shown as 0.
             hpText.text = (hp < 0) ? "0" : hp.ToString();
         }
-        if ((bool)enemyText)
+        if (enemyText)
         {
             enemyText.text = vp_GlobalEventReturn<string>.Send("GetEnemyInfo");
         }
-        if ((bool)clockText)
+        if (clockText)
         {
             int currentSeconds = vp_GlobalEventReturn<int>.Send("GetTimeLeft");
             clockText.text = GameUtility.SecondToMinute(currentSeconds);
@@ -200,6 +200,4 @@ public class SimpleHUD : MonoBehaviour
     private float _promotionWaitingTime = 2f;
     private float _nextShowPromotionTime;
     private DOTweenAnimation _headShoot;
-
-    private static System.Action tp;
 }

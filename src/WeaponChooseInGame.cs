@@ -101,7 +101,7 @@ public class WeaponChooseInGame : MonoBehaviour,IPointerDownHandler
         for (int i = 0; i < count - hasCreateCount; i++)
         {
             // New slots start under the owned grid and are moved when the list is filled.
-            WeaponChooseItemInGame targetWeaponItem = Instantiate(_weaponItemPrefab) as WeaponChooseItemInGame;
+            WeaponChooseItemInGame targetWeaponItem = Instantiate(_weaponItemPrefab);
             targetWeaponItem.transform.SetParent(_ownedWeaponContent.transform);
             targetWeaponItem.transform.localScale = Vector3.one;
             targetWeaponItem.transform.localPosition = Vector3.zero;
