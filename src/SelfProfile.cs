@@ -202,9 +202,7 @@ public class SelfProfile : UIBaseWindow
 
     void UpdateSelfInfo()
     {
-        var iconIndex = -1;
-
-        iconIndex = PlayFabManager.instance.GetHeadIconIndex();
+        var iconIndex = PlayFabManager.instance.GetHeadIconIndex();
 
         _selfHeadImg.sprite = ResourceManager.GetInstance().GetHeadSprite(iconIndex);
 

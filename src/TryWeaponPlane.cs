@@ -72,8 +72,7 @@ public class TryWeaponPlane : MonoBehaviour
                 // The congratulations text pops from 3x down to 1x over 0.7 s with an InOutBack
                 // ease.
                 _congratulations.transform.localScale = Vector3.one * 3f;
-                DG.Tweening.Tweener t = _congratulations.transform.DOScale(1f, 0.7f);
-                t.SetEase(DG.Tweening.Ease.InOutBack);
+                _congratulations.transform.DOScale(1f, 0.7f).SetEase(DG.Tweening.Ease.InOutBack);
             }
         });
     }

@@ -67,7 +67,7 @@ public class WeaponChooseItemInGame : MonoBehaviour {
 
     void OnClickEquipBuy(bool isBought = false) {
         if (_isOwnedWeapon) {
-            bool result = GameManager.Instance._vp_player.FPPlayer.SetWeaponByName.Try(_currentItem.type.DisplayName);
+            GameManager.Instance._vp_player.FPPlayer.SetWeaponByName.Try(_currentItem.type.DisplayName);
             if (isBought) {
                 int clipSize = _currentItem.bulletNum;
                 int clipBulletCount = GameManager.Instance._vp_player.FPPlayer.CurrentWeaponClipCount.Get();
@@ -100,9 +100,7 @@ public class WeaponChooseItemInGame : MonoBehaviour {
                 ArchiveData.GetInstance().SetGrenadeNum(_currentItem.grenadeBeSoldNum_Money);
                 GameManager.Instance._weaponHandle.DealGrenadeState();
             }
-            vp_WeaponHandler wh = GameObject.Find("Player").GetComponent<vp_WeaponHandler>();
-
-            wh.UpdateWeaponItemState(_currentItem);
+            GameObject.Find("Player").GetComponent<vp_WeaponHandler>().UpdateWeaponItemState(_currentItem);
             // Ownership must be set before InitInfo so the refresh marks the slot owned and
             // OnClickEquipBuy takes the equip branch.
             _currentItem.owned = true;

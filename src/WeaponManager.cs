@@ -64,7 +64,6 @@ public class WeaponManager : MonoBehaviour
 
     void InitWeaponSavedString()
     {
-        var result = "11";
         // Indexes 0 and 1 are left unchanged. Every later weapon is reset to unowned.
         for (var i = 2; i < weapons.Count; i++)
         {
@@ -74,8 +73,7 @@ public class WeaponManager : MonoBehaviour
 
     public void Save2File(bool isUpload = false)
     {
-        var result = WeaponString();
-        PlayerPrefs.SetString("weapon", result);
+        PlayerPrefs.SetString("weapon", WeaponString());
         if (isUpload)
         {//保存存档的到PlayFab
             GamePlayData.SaveCloudData();
@@ -145,10 +143,10 @@ public class WeaponManager : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Tab))
             {
-                var weaponItem = GameObject.Find("Player").GetComponent<vp_WeaponHandler>();
-                var fpInventory = weaponItem.gameObject.GetComponent<vp_PlayerInventory>();
-                Debug.Log("tab" + "\tUnitNum \t" + weaponItem.m_PlayerHandle.CurrentWeaponClipCount.Get());
-                weaponItem.m_PlayerHandle.AddItem.Try(new object[]
+                var weaponHandler = GameObject.Find("Player").GetComponent<vp_WeaponHandler>();
+                var fpInventory = weaponHandler.gameObject.GetComponent<vp_PlayerInventory>();
+                Debug.Log("tab" + "\tUnitNum \t" + weaponHandler.m_PlayerHandle.CurrentWeaponClipCount.Get());
+                weaponHandler.m_PlayerHandle.AddItem.Try(new object[]
                 {
                         weapons[5].type,
                         1
