@@ -18,8 +18,8 @@ public class Splash : MonoBehaviour
     {
         if (!LoadingOnces.Instance)
         {
-            GameObject prefab = Instantiate(Resources.Load("LoadingOnce/LoadingOnce")) as GameObject;
-            prefab.name = "LoadingOnces";
+            GameObject loadingOnces = Instantiate(Resources.Load("LoadingOnce/LoadingOnce")) as GameObject;
+            loadingOnces.name = "LoadingOnces";
         }
         instance = this;
     }

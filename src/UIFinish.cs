@@ -129,8 +129,8 @@ public class UIFinish : MonoBehaviour
     private void CheckIsHasCanTryWeapon()
     {
         List<WeaponItem> weaps = WeaponManager.Instance.weapons;
-        WeaponItem situWeapon = null;
-        string playerCurrentWeaponName = ArchiveData.GetInstance().GetPlayerTryWeaponName();
+        WeaponItem savedTryWeapon = null;
+        string tryWeaponName = ArchiveData.GetInstance().GetPlayerTryWeaponName();
 
         Dictionary<int, WeaponItem> canTryWeapons = new Dictionary<int, WeaponItem>();
 
@@ -167,23 +167,23 @@ public class UIFinish : MonoBehaviour
                 }
                 currentIndex++;
 
-                if (playerCurrentWeaponName == item.Value.type.DisplayName)
+                if (tryWeaponName == item.Value.type.DisplayName)
                 {
-                    situWeapon = item.Value;
+                    savedTryWeapon = item.Value;
                 }
             } 
         }
 
-        if (situWeapon != null)
+        if (savedTryWeapon != null)
         {
-            tryWeaponPlane.SetTryWeaponIndex(situWeapon, true);
+            tryWeaponPlane.SetTryWeaponIndex(savedTryWeapon, true);
         }
         else if (randomWeapon != null)
         {
             tryWeaponPlane.SetTryWeaponIndex(randomWeapon, false);
         }
 
-        tryWeaponPlane.gameObject.SetActive(situWeapon != null || randomWeapon != null);
+        tryWeaponPlane.gameObject.SetActive(savedTryWeapon != null || randomWeapon != null);
     }
 
     private void CheckTryWeaponRewardVideoState()
@@ -373,14 +373,14 @@ public class UIFinish : MonoBehaviour
         if (txtReward != null)
         {
             int diff = to - from;
-            int normal = Mathf.CeilToInt((float)diff / (float)time);
+            int step = Mathf.CeilToInt((float)diff / time);
             while (from != to)
             {
                 // Abs lets the count run downward too. Equal values skip the loop. A step rounded
                 // to 0, on a drop of less than time, snaps to the target.
-                if (normal != 0 && Mathf.Abs(to - from) >= Mathf.Abs(normal))
+                if (step != 0 && Mathf.Abs(to - from) >= Mathf.Abs(step))
                 {
-                    from += normal;
+                    from += step;
                 }
                 else
                 {

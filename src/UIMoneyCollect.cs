@@ -10,12 +10,12 @@ public class UIMoneyCollect : MonoBehaviour
         vp_GlobalEvent<Transform>.Register("EnemyDeath", OnEnemyDeath);
     }
 
-    void OnEnemyDeath(Transform arg1)
+    void OnEnemyDeath(Transform enemy)
     {
         if (moneyTemplate)
         {
             GameObject go = Instantiate(moneyTemplate);
-            go.SendMessage("SetOriginT", arg1);
+            go.SendMessage("SetOriginT", enemy);
             // SetParent keeps the world scale, so the template's local scale is copied back
             // afterwards.
             go.transform.SetParent(moneyTemplate.transform.parent);
