@@ -94,8 +94,7 @@ public class GameUtility : MonoBehaviour {
     /// </summary>
     public static Transform FindDeepChild(GameObject target_parent, string childName)
     {
-        Transform goChild = null;
-        goChild = target_parent.transform.Find(childName);
+        Transform goChild = target_parent.transform.Find(childName);
         if (goChild == null)
         {
             foreach (Transform chlid in target_parent.transform)
@@ -138,7 +137,7 @@ public class GameUtility : MonoBehaviour {
     }
     public void CreateDoMoveTips(string content)
     {
-        // Each call instantiates a new tips object; the 2 passed to ShowTips is kept as given.
+        // Each call instantiates a new tips object.
         GameObject go = GameObject.Instantiate(ResourceManager.GetInstance().GetTips());
         Tips tips = go.GetComponent<Tips>();
         tips.ShowTips(content, 2);
@@ -166,10 +165,8 @@ public class GameUtility : MonoBehaviour {
     /// </summary>
 	public static string SecondToMinute(int time)
 	{
-		string result = string.Empty;
 		int min = 0;
 		int sec = time;
-		sec = Convert.ToInt32(time);
 		if (sec >= 60)
 		{
 			min = sec / 60;
@@ -202,10 +199,7 @@ public class GameUtility : MonoBehaviour {
         RenderTexture.active = currentActiveRT;
         RenderTexture.ReleaseTemporary(tmp);
 
-        Sprite sprite;
-        sprite = Sprite.Create(result, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-
-       return sprite;
+        return Sprite.Create(result, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
     }
 
     public Texture2D CaptureScreenshot2(Rect rect)

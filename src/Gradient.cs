@@ -25,8 +25,7 @@ public class Gradient : BaseMeshEffect
         List<UIVertex> vertexList = new List<UIVertex>();
         vh.GetUIVertexStream(vertexList);
 
-        int count = vertexList.Count;
-        ApplyGradient(vertexList, 0, count);
+        ApplyGradient(vertexList, 0, vertexList.Count);
 
         vh.Clear();
         vh.AddUIVertexTriangleStream(vertexList);

@@ -46,15 +46,15 @@ public class Message : MonoBehaviour
     {
         if (popupMessage != null)
         {
-            GameObject obj = Instantiate(popupMessage);
-            obj.transform.SetParent(transform);
-            obj.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-            obj.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            GameObject popup = Instantiate(popupMessage);
+            popup.transform.SetParent(transform);
+            popup.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
+            popup.GetComponent<RectTransform>().localScale = Vector3.one;
 
-            CommonUtils.SetChildText(obj.GetComponent<RectTransform>(), "Text", msg);
+            CommonUtils.SetChildText(popup.GetComponent<RectTransform>(), "Text", msg);
             if (destory > 0)
             {
-                LeanTween.alpha(obj, 0f, destory).setDestroyOnComplete(true);
+                LeanTween.alpha(popup, 0f, destory).setDestroyOnComplete(true);
             }
         }
     }

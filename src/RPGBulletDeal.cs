@@ -30,7 +30,7 @@ public class RPGBulletDeal : MonoBehaviour
         if (player.CurrentWeaponAmmoCount.Get() == 0 && player.CurrentWeaponClipCount.Get() == 0 && bullet.gameObject.activeSelf)
         {
             // The rocket model is hidden once neither the weapon nor the clip has ammo left.
-            bullet.gameObject.gameObject.SetActive(false);
+            bullet.gameObject.SetActive(false);
         }
     }
 }
