@@ -32,7 +32,7 @@ public class GameUIRoot : MonoBehaviour {
     /// overlay mode and any other type selects camera space. Nothing happens if UIRootFront is
     /// absent.
     /// </summary>
-    void SetCameraBlurRadius(UIType uiType) {
+    void SetFrontRenderMode(UIType uiType) {
         GameObject uiRoot = GameObject.Find("UIRootFront");
         if (uiRoot == null)
         {
@@ -54,7 +54,7 @@ public class GameUIRoot : MonoBehaviour {
         UIBaseWindow window = UIWindowManager.GetInstance().GetWindow(type);
         windowStack.Push(window);
         window.uiWindowPanel.OnEnter(transform, onEnter);
-        SetCameraBlurRadius(type);
+        SetFrontRenderMode(type);
     }
 
     /// <summary>

@@ -318,10 +318,10 @@ public class LeaderBoard : UIBaseWindow
     {
         // Only the shortfall is instantiated, e.g. 12 entries with 10 pooled rows creates 2. The
         // foreach below relies on the pool holding at least as many rows as entries.
-        int tag = (_leaderBoardInfoList.Count - _allLeaderBoardItemList.Count);
-        if (tag > 0)
+        int shortfall = (_leaderBoardInfoList.Count - _allLeaderBoardItemList.Count);
+        if (shortfall > 0)
         {
-            CreateLeaderBoardItem(tag);
+            CreateLeaderBoardItem(shortfall);
         }
         // Clearing after growing hides every pooled row, including those beyond the new list
         // length.

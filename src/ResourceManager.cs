@@ -90,8 +90,7 @@ public class ResourceManager {
 
     public GameObject GetPickUpWeaponItem(string itemName)
     {
-        string sb = itemName;
-        return Resources.Load<GameObject>("Game/PickUpWeapons/" + sb);
+        return Resources.Load<GameObject>("Game/PickUpWeapons/" + itemName);
     }
 
     public GameObject GetTips()
@@ -101,24 +100,24 @@ public class ResourceManager {
 
     public void LoadWeaponMessageThings()
     {
-        TextAsset txt1 = Resources.Load("WeaponDescription/WeaponDescription") as TextAsset;
+        TextAsset descriptionAsset = Resources.Load("WeaponDescription/WeaponDescription") as TextAsset;
         // Expects a "weapons" array whose entries all have every key read below; a missing key or
         // asset throws and stops loading partway.
-        JsonData jd = JsonMapper.ToObject<JsonData>(txt1.text);
-        JsonData jstour = jd["weapons"];
-        foreach (JsonData js in jstour)
+        JsonData jd = JsonMapper.ToObject<JsonData>(descriptionAsset.text);
+        JsonData weapons = jd["weapons"];
+        foreach (JsonData js in weapons)
         {
-            WeaponMessage iinfo = new WeaponMessage();
-            iinfo.weaponName = js["weaponName"].ToString();
-            iinfo.chinese_Des = js["chinese_Des"].ToString();
-            iinfo.english_Des = js["english_Des"].ToString();
-            iinfo.chinese_Des_Tra = js["chinese_Des_Tra"].ToString();
-            iinfo.japanese_Des = js["japanese_Des"].ToString();
-            iinfo.portuguese_Des = js["portuguese_Des"].ToString();
+            WeaponMessage message = new WeaponMessage();
+            message.weaponName = js["weaponName"].ToString();
+            message.chinese_Des = js["chinese_Des"].ToString();
+            message.english_Des = js["english_Des"].ToString();
+            message.chinese_Des_Tra = js["chinese_Des_Tra"].ToString();
+            message.japanese_Des = js["japanese_Des"].ToString();
+            message.portuguese_Des = js["portuguese_Des"].ToString();
 
-            Debug.Log(iinfo.weaponName);
+            Debug.Log(message.weaponName);
 
-            GameConst.GetInstance().AddWeaponMessageDeci(iinfo);
+            GameConst.GetInstance().AddWeaponMessageDeci(message);
         }
     }
 
