@@ -23,7 +23,7 @@ public class MapLevelPlane : MonoBehaviour
     public Button _recommentedImgBtn;
     private bool _isChangedWidth = false;
 
-    private HighlyPromotionGameInfo adhrm;
+    private HighlyPromotionGameInfo _gameInfo;
 
     private int _eachMapLevel = 20;
     public List<MapChooseBtn> _mapList = new List<MapChooseBtn>();              //choose map
@@ -161,7 +161,7 @@ public class MapLevelPlane : MonoBehaviour
             GameObject item = Instantiate(_levelTogglePrefab);
 
             MapLevelToggle tempToggle = item.GetComponent<MapLevelToggle>();
-            var toggleGroup = _mapLevelGrid.transform.transform.GetComponent<ToggleGroup>();
+            var toggleGroup = _mapLevelGrid.transform.GetComponent<ToggleGroup>();
             if (tempToggle)
             {
                 _mapLevelList.Add(tempToggle);
@@ -194,7 +194,7 @@ public class MapLevelPlane : MonoBehaviour
 
     #region   choose map 
 
-    public void OnChooseMap(string mapName, int mapBgiLevel, bool isLocked)
+    public void OnChooseMap(string mapName, int mapIndex, bool isLocked)
     {
         Debug.Log(mapName + "     mapName   ");
         _lockTipsPlane.gameObject.SetActive(false);
@@ -202,18 +202,18 @@ public class MapLevelPlane : MonoBehaviour
         GameConst.GetInstance().currentMapName = mapName;
 
         int mapLevel = ArchiveData.GetInstance().GetMapLevel(mapName);             //get  map's  now  level
-        int tempNum = -1;                   //means   choose now  level
+        int levelToSelect = -1;                   //means   choose now  level
 
         int delLastLevel = _mapLevelList.Count + 1;
         if (LoadingOnces.Instance.isToNextLevel == true)
         {
-            tempNum = LoadingOnces.Instance.currentLevel + 1;
-            tempNum = tempNum > delLastLevel ? delLastLevel : tempNum;
+            levelToSelect = LoadingOnces.Instance.currentLevel + 1;
+            levelToSelect = levelToSelect > delLastLevel ? delLastLevel : levelToSelect;
             LoadingOnces.Instance.isToNextLevel = false;
         }
         if (LoadingOnces.Instance.isRetryCurrentLevel == true)
         {
-            tempNum = LoadingOnces.Instance.currentLevel;
+            levelToSelect = LoadingOnces.Instance.currentLevel;
             LoadingOnces.Instance.isRetryCurrentLevel = false;
         }
 
@@ -222,7 +222,7 @@ public class MapLevelPlane : MonoBehaviour
             mapLevel = delLastLevel;
         }
 
-        if (tempNum > 20 || (tempNum == -1 && mapLevel > 20))
+        if (levelToSelect > 20 || (levelToSelect == -1 && mapLevel > 20))
         {
             _mapLevelGrid.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 494);
         }
@@ -233,21 +233,21 @@ public class MapLevelPlane : MonoBehaviour
 
         for (int i = 1; i < delLastLevel; i++)
         {
-            if (i == mapLevel && tempNum == -1 || tempNum != -1 && i == tempNum)
+            if (i == mapLevel && levelToSelect == -1 || levelToSelect != -1 && i == levelToSelect)
             {
                 _mapLevelList[i - 1].isOn = true;
             }
 
-            _mapLevelList[i - 1].SetMapNowLevel(mapLevel, mapBgiLevel);
+            _mapLevelList[i - 1].SetMapNowLevel(mapLevel, mapIndex);
         }
 
         if (isLocked == true)
         {
             _lockTipsPlane.gameObject.SetActive(true);
             _watchBtn.gameObject.SetActive(AdIronSourcesManager.instance.IsRewardVideoLoaded());
-            int tempSum = GameConst.GetInstance().DownMapIndexUnlockLevelNum(mapBgiLevel);
-            _silderFillAmount.fillAmount = ((float)tempSum / (((mapBgiLevel - 1) * _eachMapLevel) / 2f));
-            _starTxtFillAmountNum.text = tempSum + "/" + (((mapBgiLevel - 1) * _eachMapLevel) / 2);
+            int tempSum = GameConst.GetInstance().DownMapIndexUnlockLevelNum(mapIndex);
+            _silderFillAmount.fillAmount = (tempSum / (((mapIndex - 1) * _eachMapLevel) / 2f));
+            _starTxtFillAmountNum.text = tempSum + "/" + (((mapIndex - 1) * _eachMapLevel) / 2);
         }
     }
 
@@ -263,9 +263,9 @@ public class MapLevelPlane : MonoBehaviour
 
         int tempIndex = GetShowIndex(tempInfoList);
         tempIndex = (tempIndex >= tempInfoList.Count || tempIndex < 0) ? 0 : tempIndex;
-        adhrm = tempInfoList[tempIndex];
+        _gameInfo = tempInfoList[tempIndex];
         Debug.Log("last show ShowAdHighlyRecommented    " + tempIndex);
-        UpdateRecommentedMessage(adhrm);
+        UpdateRecommentedMessage(_gameInfo);
     }
 
     public static int GetShowIndex(List<HighlyPromotionGameInfo> infoList)
@@ -277,8 +277,7 @@ public class MapLevelPlane : MonoBehaviour
             totalNum += item.showWeight;
         }
 
-        int random = 0;
-        random = UnityEngine.Random.Range(1, totalNum + 1);
+        int random = UnityEngine.Random.Range(1, totalNum + 1);
         Debug.Log("random   " + random + "     totalNum  " + totalNum);
         int regionNum = 0;
 
@@ -294,18 +293,18 @@ public class MapLevelPlane : MonoBehaviour
         return currentIndex;
     }
 
-    void UpdateRecommentedMessage(HighlyPromotionGameInfo adhrm)
+    void UpdateRecommentedMessage(HighlyPromotionGameInfo gameInfo)
     {
-        _recommentedImg.texture = adhrm.highlyGameIconTexture;
+        _recommentedImg.texture = gameInfo.highlyGameIconTexture;
     }
     void OnClickOpenBtn()
     {
-        if (adhrm == null)
+        if (_gameInfo == null)
         {
             return;
         }
-        Debug.Log(adhrm.highlyGamePackageId);
-        Application.OpenURL("market://details?id=" + adhrm.highlyGamePackageId);
+        Debug.Log(_gameInfo.highlyGamePackageId);
+        Application.OpenURL("market://details?id=" + _gameInfo.highlyGamePackageId);
     }
     void Update()
     {

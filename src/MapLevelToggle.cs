@@ -36,10 +36,10 @@ public class MapLevelToggle : MonoBehaviour
         EventTriggerListener.OnToggleValueChangedListener(_mapToggle, OnToggleValueChanged, true);
     }
 
-    //      nowMapIndex is  now  map  level   ..it  is  your  game's  level  in  this map  ..     -1  means  not  in   this  map
-    public void SetMapNowLevel(int nowMapIndex, int mapLevel = 1, int levelStars = 1)
+    //      nowMapLevel is  now  map  level   ..it  is  your  game's  level  in  this map  ..     -1  means  not  in   this  map
+    public void SetMapNowLevel(int nowMapLevel, int mapIndex = 1, int levelStars = 1)
     {
-        if (nowMapIndex >= _mapLevelIndex)
+        if (nowMapLevel >= _mapLevelIndex)
         {
             _toggleBg.color = Color.white;
             int tempIndex = 1;
@@ -65,8 +65,8 @@ public class MapLevelToggle : MonoBehaviour
             }
         }
 
-        _mapToggle.interactable = nowMapIndex >= _mapLevelIndex ? true : false;
-        _mapLevel.text = mapLevel + "-" + _mapLevelIndex;
+        _mapToggle.interactable = nowMapLevel >= _mapLevelIndex ? true : false;
+        _mapLevel.text = mapIndex + "-" + _mapLevelIndex;
     }
 
     void OnToggleValueChanged(bool isOn)
