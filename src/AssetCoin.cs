@@ -86,20 +86,20 @@ public class AssetCoin : MonoBehaviour, EventListener
         if (_coinNumTxt != null)
         {
             int diff = to - from;
-            int normal = Mathf.CeilToInt((float)(diff / (float)time));
+            int step = Mathf.CeilToInt(diff / (float)time);
             // A small drop such as -20 gives ceil(-0.4) = 0; forcing -1 keeps the loop moving.
-            if (normal == 0)
+            if (step == 0)
             {
-                normal = diff > 0 ? 1 : -1;
+                step = diff > 0 ? 1 : -1;
             }
 
             while (from != to)
             {
                 // A remainder smaller than one step snaps to the target, so the count never passes
                 // it.
-                if (Mathf.Abs(to - from) >= Mathf.Abs(normal))
+                if (Mathf.Abs(to - from) >= Mathf.Abs(step))
                 {
-                    from += normal;
+                    from += step;
                 }
                 else
                 {

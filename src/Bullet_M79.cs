@@ -104,9 +104,6 @@ public class Bullet_M79 : MonoBehaviour
     private void LateUpdate()
     {
         time += Time.deltaTime;
-        //作用力控制
-        var v = verticalSpeed - g * time;
-
         // Moves along its own forward axis at a constant speed each frame.
         transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
 
@@ -122,7 +119,7 @@ public class Bullet_M79 : MonoBehaviour
         // Destroy then removes the shell.
         isBoom = true;
         CancelInvoke("InstantiateBoomObj");
-        var boom = Instantiate(boomObj) as vp_Explosion;
+        var boom = Instantiate(boomObj);
         boom.transform.position = transform.position;
         boom.transform.rotation = transform.rotation;
         // Unparented so the explosion outlives the destroyed shell.

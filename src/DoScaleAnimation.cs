@@ -20,7 +20,7 @@ public class DoScaleAnimation : MonoBehaviour
 
     void CreateAnimation()
     {
-        Image targetImg = Instantiate(createImg) as Image;
+        Image targetImg = Instantiate(createImg);
         targetImg.enabled = true;
         targetImg.transform.parent = createImg.transform.parent;
         targetImg.transform.localPosition = Vector3.zero;

@@ -115,7 +115,7 @@ public class EventManager {
     /// <param name="listener"></param>
     public void RemoveEventListener( string eventCode, Action listener ) {
         if(CheckIsCanRemoveListener( eventCode, listener )) {
-            eventDict[eventCode] = ( Action ) eventDict[eventCode] - ( Action ) listener;
+            eventDict[eventCode] = ( Action ) eventDict[eventCode] - listener;
         }
     }
 
@@ -182,8 +182,7 @@ public class EventManager {
                     _d();
                 } catch(Exception ex) {
 
-                    string message = ex.ToString();
-                    Debug.LogError( message );
+                    Debug.LogError( ex.ToString() );
                 }
             }
         }
@@ -206,8 +205,7 @@ public class EventManager {
                     _d( params01 );
                 } catch(Exception ex) {
 
-                    string message = ex.ToString();
-                    Debug.LogError( message );
+                    Debug.LogError( ex.ToString() );
                 }
             }
         }
@@ -227,8 +225,7 @@ public class EventManager {
                 try {
                     _d( params01, params02 );
                 } catch(Exception ex) {
-                    string message = ex.ToString();
-                    Debug.LogError( message );
+                    Debug.LogError( ex.ToString() );
                 }
             }
         }

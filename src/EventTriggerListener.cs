@@ -93,10 +93,9 @@ public class EventTriggerListener : MonoBehaviour,IPointerClickHandler,IPointerE
 
     public static void OnToggleValueChangedListener(Toggle toggle, Action<bool> listener, bool isNeedClickAudio = true)
     {
-        Toggle t = toggle;
-        if (t == null) return;
+        if (toggle == null) return;
 
-        t.onValueChanged.AddListener(delegate (bool value) {
+        toggle.onValueChanged.AddListener(delegate (bool value) {
             if(isNeedClickAudio)
             {
                 
@@ -111,10 +110,9 @@ public class EventTriggerListener : MonoBehaviour,IPointerClickHandler,IPointerE
     /// </summary>
     public static void OnClickAddListener(Button button, Action listener, bool isNeedClickAudio = true)
     {
-        Button b = button;
-        if (b == null) return;
+        if (button == null) return;
        
-        b.onClick.AddListener(delegate () {
+        button.onClick.AddListener(delegate () {
             if(isNeedClickAudio)
             {
                 AudioManager.instance.PlayEffect(SoundType.Sound_Button);
@@ -130,30 +128,27 @@ public class EventTriggerListener : MonoBehaviour,IPointerClickHandler,IPointerE
     /// </summary>
     public static void OnClickAddListener<T>(Button button, Action<T> listener, T p1)
     {
-        Button b = button;
-        if (b == null) return;
+        if (button == null) return;
 
-        b.onClick.AddListener(delegate () {
+        button.onClick.AddListener(delegate () {
             listener(p1);
         });
     }
 
     public static void OnClickAddListener<T, U>(Button button, Action<T, U> listener, T p1, U p2)
     {
-        Button b = button;
-        if (b == null) return;
+        if (button == null) return;
 
-        b.onClick.AddListener(delegate () {
+        button.onClick.AddListener(delegate () {
             listener(p1, p2);
         });
     }
 
     public static void OnClickAddListener<T, U, K>(Button button, Action<T, U, K> listener, T p1, U p2, K p3)
     {
-        Button b = button;
-        if (b == null) return;
+        if (button == null) return;
 
-        b.onClick.AddListener(delegate () {
+        button.onClick.AddListener(delegate () {
             listener(p1, p2, p3);
         });
     }

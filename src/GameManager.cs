@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour, EventListener
 
     public void AddWeaponUnits(WeaponItem wi, int num)
     {
-        bool b = _vp_player.GetComponent<vp_PlayerInventory>().TryGiveUnits(wi._bulletType as vp_UnitType, num);
+        _vp_player.GetComponent<vp_PlayerInventory>().TryGiveUnits(wi._bulletType as vp_UnitType, num);
     }
 
     /// <summary>
@@ -217,10 +217,9 @@ public class GameManager : MonoBehaviour, EventListener
         // An index outside the weapon list gives nothing, but the item is still despawned.
         if (WeaponManager.Instance && WeaponManager.Instance.weapons.Count > weaponIndex)
         {
-            int index = weaponIndex;
             _weaponHandle.m_PlayerHandle.AddItem.Try(new object[]
             {
-                WeaponManager.Instance.weapons[index].type,
+                WeaponManager.Instance.weapons[weaponIndex].type,
                 1
             });
             _weaponHandle.m_PlayerHandle.SetWeaponByName.Try(weaponName);
