@@ -43,7 +43,7 @@ public class GameController : MonoBehaviour, EventListener
     protected int enemyGenerated;
     protected float enemyHealth = 10f;
     public int rewardPerEnemy = 300;
-    protected Dictionary<Transform, int> unusedT;
+    protected Dictionary<Transform, int> spawnCountAtPoint;
     protected int reward;
     private int alreadySpawnEnemyCount;
     private int livePeople;
@@ -98,8 +98,7 @@ public class GameController : MonoBehaviour, EventListener
     }
     void AudioSourcesVolume()
     {
-        float v = AudioManager.instance.GetSourcesVolume();
-        audioSource.volume = v;
+        audioSource.volume = AudioManager.instance.GetSourcesVolume();
     }
     public void UnRegisterEvent()
     {
@@ -120,16 +119,16 @@ public class GameController : MonoBehaviour, EventListener
         }
         if (enemiesSpwanPosition.Count == 0)
         {
-            GameObject[] os = GameObject.FindGameObjectsWithTag("spwan");
-            for (int i = 0; i < os.Length; i++)
+            GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("spwan");
+            for (int i = 0; i < spawnPoints.Length; i++)
             {
-                enemiesSpwanPosition.Add(os[i].transform);
+                enemiesSpwanPosition.Add(spawnPoints[i].transform);
             }
         }
-        unusedT = new Dictionary<Transform, int>();
+        spawnCountAtPoint = new Dictionary<Transform, int>();
         foreach (Transform t in enemiesSpwanPosition)
         {
-            unusedT.Add(t, 0);
+            spawnCountAtPoint.Add(t, 0);
         }
         SetGameStatu(GameStatu.INIT);
         enemyDeathCounter = enemyGenerated = 0;
@@ -269,7 +268,7 @@ public class GameController : MonoBehaviour, EventListener
 
     private void SpawnEnemy()
     {
-        int level = 1;
+        int threshold = 1;
         int surplus = enemiesCount - alreadySpawnEnemyCount;
         int spaceCount = eachPerEnemy - livePeople;
         int spawnCount = surplus / eachPerEnemy >= 1 ? spaceCount : (surplus > 0 ? (spaceCount >= surplus ? surplus : spaceCount) : 0);
@@ -283,7 +282,7 @@ public class GameController : MonoBehaviour, EventListener
             while (counter < 1000)
             {
 
-                if (unusedT[enemiesSpwanPosition[index]] < level)
+                if (spawnCountAtPoint[enemiesSpwanPosition[index]] < threshold)
                 {
                     pos = enemiesSpwanPosition[index];
                     break;
@@ -296,22 +295,21 @@ public class GameController : MonoBehaviour, EventListener
                 }
                 if (counter % enemiesSpwanPosition.Count == 0)
                 {
-                    level++; // 所有位置都遍历过了，提高门槛
+                    threshold++; // 所有位置都遍历过了，提高门槛
                 }
 
             }
             int eIndex = UnityEngine.Random.Range(0, enemiesObjects.Length);
-            GameObject eObj = (GameObject)Instantiate(enemiesObjects[eIndex]);
+            GameObject eObj = Instantiate(enemiesObjects[eIndex]);
             eObj.transform.position = pos.position;
-            NavMeshAgent ag = eObj.GetComponent<NavMeshAgent>();
-            ag.enabled = true;
+            eObj.GetComponent<NavMeshAgent>().enabled = true;
             eObj.GetComponent<Health>().SetHP(enemyHealth);
             if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 eObj.SendMessage("SetIdleBehavioueType", IdleBehaviour.Wander);
             }
             enemyGenerated++;
-            unusedT[pos]++;
+            spawnCountAtPoint[pos]++;
         }
         LivePeople += spawnCount;
         alreadySpawnEnemyCount += spawnCount;
