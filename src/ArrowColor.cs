@@ -31,10 +31,10 @@ public class ArrowColor : MonoBehaviour {
     private void ChangeImageIsOpaque()
     {
         // isToUnOpaque decides whether the first tick dims the image or leaves it opaque.
-        bool tmp = isToUnOpaque ? _changeTimes%2 == 0 : _changeTimes % 2 == 1;
+        bool isDimmed = isToUnOpaque ? _changeTimes%2 == 0 : _changeTimes % 2 == 1;
 
         // The dimmed state has alpha 1 - 0.5882353 ≈ 0.41.
-        _changeColorImg.color = tmp ? Color.white + new Color(1, 1, 1, 0 - 0.5882353f) : Color.white;
+        _changeColorImg.color = isDimmed ? Color.white + new Color(1, 1, 1, 0 - 0.5882353f) : Color.white;
 
         _changeTimes++;
     }

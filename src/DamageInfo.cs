@@ -11,10 +11,10 @@ public class DamageInfo
     //施加击中后的力
     public Vector3 force;
 
-    public DamageInfo(float d, Collider h, Vector3 f)
+    public DamageInfo(float damage, Collider hit, Vector3 force)
     {
-        this.damage = d;
-        this.hit = h;
-        this.force = f;
+        this.damage = damage;
+        this.hit = hit;
+        this.force = force;
     }
 }

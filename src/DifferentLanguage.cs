@@ -10,9 +10,9 @@ public class DifferentLanguage : MonoBehaviour
     private Text selfTxt;
     void Start()
     {
-        Del();
+        ShowLanguageText();
     }
-    void Del()
+    void ShowLanguageText()
     {
         selfTxt = this.gameObject.GetComponent<Text>();
 
