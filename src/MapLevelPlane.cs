@@ -228,7 +228,7 @@ public class MapLevelPlane : MonoBehaviour
         }
         else
         {
-            _mapLevelGrid.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+            _mapLevelGrid.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         }
 
         for (int i = 1; i < delLastLevel; i++)

@@ -35,8 +35,8 @@ public class UIGameController : MonoBehaviour
         window.transform.localScale = Vector3.one;
         window.transform.localPosition = Vector3.zero;
         window.transform.SetAsLastSibling();
-        window.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-        window.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        window.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+        window.GetComponent<RectTransform>().offsetMin = Vector2.zero;
     }
 
     public void PopMoreGame()
